@@ -1,0 +1,17 @@
+namespace DG.Tweening
+{
+    using DG.Tweening.Core;
+    using DG.Tweening.Core.Easing;
+    using DG.Tweening.Core.Enums;
+    using DG.Tweening.Plugins.Core.PathCore;
+    using DG.Tweening.Plugins.Options;
+    using UnityEngine;
+    using UnityEngine.Events;
+    using UnityEngine.UI;
+    using UnityEngine.EventSystems;
+    /// <summary>
+    /// Abstract with no members, so only subclasses can be attached to GameObjects.
+    /// </summary>
+    public abstract class DOTweenAnimation_base : ABSAnimationComponent{
+    }
+}

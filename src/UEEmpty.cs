@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace DRABELIA {
+    /// <summary>
+    /// 空组件，用于分组
+    /// </summary>
+    public class UEEmpty : UEElement {
+    }
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+
+namespace DRABELIA
+{
+    /// <summary>
+    /// 用于整个页面组合
+    /// </summary>
+    public class UEPage : UEElement
+    {
+        public string bgm;
+
+        public int pageId { get; set; }
+
+        /// <summary>
+        /// ope传参
+        /// </summary>
+        public object openParam { get; set; }
+
+        /// <summary>
+        /// 进入动画名
+        /// </summary>
+        public string enterState;
+
+        /// <summary>
+        /// 退出动画名
+        /// </summary>
+        public string exitState;
+
+        public void SetPageInfo(int id)
+        {
+            this.pageId = id;
+        }
+
+        /// <summary>
+        /// Adds a Canvas if needed and forces its own sorting order so the page draws independently
+        /// of its parent canvas.
+        /// </summary>
+        public void SetCanvasOrder(int order)
+        {
+            _canvas = gameObject.GetOrAddComponent<Canvas>();
+            _canvas.overrideSorting = true;
+            _canvas.sortingOrder = order;
+        }
+
+        /// <summary>
+        /// This also adds a Canvas if one is missing. The new Canvas makes GetComponentInParent
+        /// find it first, so a page without override sorting reports that canvas's order.
+        /// </summary>
+        public int GetCanvasOrder()
+        {
+            _canvas = gameObject.GetOrAddComponent<Canvas>();
+            if (_canvas.overrideSorting)
+            {
+                return _canvas.sortingOrder;
+            }
+            else
+            {
+                var parentCanvas = GetComponentInParent<Canvas>();
+                if (parentCanvas != null)
+                {
+                    return parentCanvas.sortingOrder;
+                }
+                else
+                {
+                    return 0;
+                }
+            }
+        }
+
+        public override void FillContent()
+        {
+            base.FillContent();
+        }
+
+        public virtual void Hide()
+        {
+        }
+
+        public virtual void Show()
+        {
+        }
+
+        public virtual void PlayOpenAudio()
+        {
+        }
+
+        public virtual void PlayCloseAudio()
+        {
+        }
+    }
+}
