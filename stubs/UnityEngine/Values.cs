@@ -1,0 +1,457 @@
+// Stand-in for Unity's value types (UnityEngine): plain, just what the library uses.
+using System;
+using System.Globalization;
+using System.Linq;
+
+namespace UnityEngine {
+    public struct Vector2 : IEquatable<Vector2> {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+        public static Vector2 zero => new Vector2(0f, 0f);
+        public static Vector2 one => new Vector2(1f, 1f);
+
+        public float sqrMagnitude => x * x + y * y;
+        public float magnitude => (float)Math.Sqrt(x * x + y * y);
+
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) {
+            t = Mathf.Clamp01(t);
+            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
+        }
+        public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+        public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
+        public static Vector2 operator /(Vector2 a, Vector2 b) => new Vector2(a.x / b.x, a.y / b.y);
+        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+        // Approximate, like Unity: the squared distance must be below 1e-10.
+        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
+
+        public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
+        public override bool Equals(object other) => other is Vector2 v && Equals(v);
+        public override int GetHashCode() => HashCode.Combine(x, y);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+    }
+
+    public struct Vector3 : IEquatable<Vector3> {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+
+        public static Vector3 zero => new Vector3(0f, 0f, 0f);
+        public static Vector3 one => new Vector3(1f, 1f, 1f);
+
+        public float sqrMagnitude => x * x + y * y + z * z;
+        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+        public Vector3 normalized {
+            get {
+                float m = magnitude;
+                return m > 1E-05f ? this / m : zero;
+            }
+        }
+
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
+            t = Mathf.Clamp01(t);
+            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        }
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+
+        public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
+        public override bool Equals(object other) => other is Vector3 v && Equals(v);
+        public override int GetHashCode() => HashCode.Combine(x, y, z);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+    }
+
+    public struct Vector4 : IEquatable<Vector4> {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+        public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
+        public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
+
+        public float sqrMagnitude => x * x + y * y + z * z + w * w;
+
+        public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
+        public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
+        public static Vector4 operator -(Vector4 a) => new Vector4(-a.x, -a.y, -a.z, -a.w);
+        public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
+        public static Vector4 operator *(float d, Vector4 a) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
+        public static Vector4 operator /(Vector4 a, float d) => new Vector4(a.x / d, a.y / d, a.z / d, a.w / d);
+        public static bool operator ==(Vector4 a, Vector4 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
+
+        public bool Equals(Vector4 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
+        public override bool Equals(object other) => other is Vector4 v && Equals(v);
+        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
+    }
+
+    public struct Color : IEquatable<Color> {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
+
+        public static Color black => new Color(0f, 0f, 0f, 1f);
+        public static Color white => new Color(1f, 1f, 1f, 1f);
+        public static Color clear => new Color(0f, 0f, 0f, 0f);
+        public static Color red => new Color(1f, 0f, 0f, 1f);
+        public static Color green => new Color(0f, 1f, 0f, 1f);
+        public static Color blue => new Color(0f, 0f, 1f, 1f);
+        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
+
+        public static Color Lerp(Color a, Color b, float t) {
+            t = Mathf.Clamp01(t);
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        }
+
+        public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
+        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
+        public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
+        public static Color operator *(float d, Color a) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
+        public static Color operator /(Color a, float d) => new Color(a.r / d, a.g / d, a.b / d, a.a / d);
+        // Approximate, compared as a Vector4.
+        public static bool operator ==(Color a, Color b) => (Vector4)a == (Vector4)b;
+        public static bool operator !=(Color a, Color b) => !(a == b);
+
+        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
+
+        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+        public override bool Equals(object other) => other is Color c && Equals(c);
+        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+    }
+
+    public struct Quaternion : IEquatable<Quaternion> {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+        public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+
+        // Degrees; applied Z first, then X, then Y (q = qY * qX * qZ).
+        public static Quaternion Euler(float x, float y, float z) {
+            double d = Math.PI / 360.0;
+            double sx = Math.Sin(x * d), cx = Math.Cos(x * d);
+            double sy = Math.Sin(y * d), cy = Math.Cos(y * d);
+            double sz = Math.Sin(z * d), cz = Math.Cos(z * d);
+            return new Quaternion(
+                (float)(cy * sx * cz + sy * cx * sz),
+                (float)(sy * cx * cz - cy * sx * sz),
+                (float)(cy * cx * sz - sy * sx * cz),
+                (float)(cy * cx * cz + sy * sx * sz));
+        }
+        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+
+        // Angles in degrees, each in [0, 360).
+        public Vector3 eulerAngles {
+            get {
+                double n = Math.Sqrt((double)x * x + (double)y * y + (double)z * z + (double)w * w);
+                if (n == 0) return Vector3.zero;
+                double qx = x / n, qy = y / n, qz = z / n, qw = w / n;
+                double m02 = 2 * (qx * qz + qw * qy), m22 = 1 - 2 * (qx * qx + qy * qy);
+                double m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz);
+                double m12 = 2 * (qy * qz - qw * qx);
+                double m00 = 1 - 2 * (qy * qy + qz * qz), m20 = 2 * (qx * qz - qw * qy);
+                double sinX = Math.Max(-1.0, Math.Min(1.0, -m12));
+                double ex = Math.Asin(sinX), ey, ez;
+                if (Math.Abs(sinX) < 0.9999999) {
+                    ey = Math.Atan2(m02, m22);
+                    ez = Math.Atan2(m10, m11);
+                } else {
+                    // Gimbal lock: fold the Z rotation into Y.
+                    ey = Math.Atan2(-m20, m00);
+                    ez = 0;
+                }
+                return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
+            }
+        }
+
+        static float WrapDegrees(double rad) {
+            double deg = rad * (180.0 / Math.PI) % 360.0;
+            if (deg < 0) deg += 360.0;
+            float f = (float)deg;
+            return f >= 360f || f == 0f ? 0f : f; // also turns -0 into 0
+        }
+
+        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        public static Quaternion Inverse(Quaternion q) {
+            float n = Dot(q, q);
+            return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : q;
+        }
+
+        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+
+        public static Vector3 operator *(Quaternion q, Vector3 v) {
+            // v' = v + 2w(u x v) + 2 u x (u x v), with u = (x, y, z).
+            float tx = 2f * (q.y * v.z - q.z * v.y);
+            float ty = 2f * (q.z * v.x - q.x * v.z);
+            float tz = 2f * (q.x * v.y - q.y * v.x);
+            return new Vector3(
+                v.x + q.w * tx + (q.y * tz - q.z * ty),
+                v.y + q.w * ty + (q.z * tx - q.x * tz),
+                v.z + q.w * tz + (q.x * ty - q.y * tx));
+        }
+
+        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - 1E-06f;
+        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+
+        public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
+        public override bool Equals(object other) => other is Quaternion q && Equals(q);
+        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
+    }
+
+    public struct Rect : IEquatable<Rect> {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+        public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
+        public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
+        public Vector2 center {
+            get => new Vector2(x + width / 2f, y + height / 2f);
+            set { x = value.x - width / 2f; y = value.y - height / 2f; }
+        }
+        // Setting a min edge keeps the max edge where it was.
+        public float xMin { get => x; set { float oldMax = xMax; x = value; width = oldMax - x; } }
+        public float yMin { get => y; set { float oldMax = yMax; y = value; height = oldMax - y; } }
+        public float xMax { get => x + width; set => width = value - x; }
+        public float yMax { get => y + height; set => height = value - y; }
+        public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
+        public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
+
+        // Min edges inclusive, max edges exclusive.
+        public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+
+        public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
+        public static bool operator !=(Rect a, Rect b) => !(a == b);
+
+        public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
+        public override bool Equals(object other) => other is Rect r && Equals(r);
+        public override int GetHashCode() => HashCode.Combine(x, y, width, height);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+    }
+
+    [Serializable]
+    public class RectOffset {
+        [SerializeField] private int m_Left;
+        [SerializeField] private int m_Right;
+        [SerializeField] private int m_Top;
+        [SerializeField] private int m_Bottom;
+
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
+
+        public int left { get => m_Left; set => m_Left = value; }
+        public int right { get => m_Right; set => m_Right = value; }
+        public int top { get => m_Top; set => m_Top = value; }
+        public int bottom { get => m_Bottom; set => m_Bottom = value; }
+        public int horizontal => m_Left + m_Right;
+        public int vertical => m_Top + m_Bottom;
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RectOffset (l:{0} r:{1} t:{2} b:{3})", m_Left, m_Right, m_Top, m_Bottom);
+    }
+
+    public enum WeightedMode { None, In, Out, Both }
+
+    [Serializable]
+    public struct Keyframe {
+        [SerializeField] private float m_Time;
+        [SerializeField] private float m_Value;
+        [SerializeField] private float m_InTangent;
+        [SerializeField] private float m_OutTangent;
+        [SerializeField] private float m_InWeight;
+        [SerializeField] private float m_OutWeight;
+        [SerializeField] private WeightedMode m_WeightedMode;
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent) : this(time, value, inTangent, outTangent, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent, float inWeight, float outWeight) {
+            m_Time = time;
+            m_Value = value;
+            m_InTangent = inTangent;
+            m_OutTangent = outTangent;
+            m_InWeight = inWeight;
+            m_OutWeight = outWeight;
+            m_WeightedMode = WeightedMode.None;
+        }
+
+        public float time { get => m_Time; set => m_Time = value; }
+        public float value { get => m_Value; set => m_Value = value; }
+        public float inTangent { get => m_InTangent; set => m_InTangent = value; }
+        public float outTangent { get => m_OutTangent; set => m_OutTangent = value; }
+        public float inWeight { get => m_InWeight; set => m_InWeight = value; }
+        public float outWeight { get => m_OutWeight; set => m_OutWeight = value; }
+        public WeightedMode weightedMode { get => m_WeightedMode; set => m_WeightedMode = value; }
+    }
+
+    [Serializable]
+    public class AnimationCurve {
+        // Kept sorted by time.
+        [SerializeField] private Keyframe[] m_Keys = new Keyframe[0];
+
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        // Reads give a copy; writes store a sorted copy.
+        public Keyframe[] keys {
+            get => m_Keys == null ? new Keyframe[0] : (Keyframe[])m_Keys.Clone();
+            set => m_Keys = value == null ? new Keyframe[0] : value.OrderBy(k => k.time).ToArray();
+        }
+        public int length => m_Keys == null ? 0 : m_Keys.Length;
+        public Keyframe this[int index] => m_Keys[index];
+
+        // Tangents are the slope of the line.
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) {
+            float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+        }
+
+        // Clamped outside the keys; cubic Hermite between them (weights ignored).
+        public float Evaluate(float time) {
+            Keyframe[] k = m_Keys;
+            if (k == null || k.Length == 0) return 0f;
+            if (k.Length == 1 || time <= k[0].time) return k[0].value;
+            if (time >= k[k.Length - 1].time) return k[k.Length - 1].value;
+            int i = 0;
+            while (i < k.Length - 2 && time >= k[i + 1].time) i++;
+            Keyframe a = k[i], b = k[i + 1];
+            // An infinite tangent on either side makes the segment a step.
+            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
+            float dt = b.time - a.time;
+            float s = (time - a.time) / dt;
+            float s2 = s * s, s3 = s2 * s;
+            float h00 = 2f * s3 - 3f * s2 + 1f;
+            float h10 = s3 - 2f * s2 + s;
+            float h01 = -2f * s3 + 3f * s2;
+            float h11 = s3 - s2;
+            return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
+        }
+    }
+
+    public static class Mathf {
+        public const float PI = (float)Math.PI;
+        public static readonly float Epsilon = float.Epsilon;
+        public const float Infinity = float.PositiveInfinity;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+
+        public static bool Approximately(float a, float b) =>
+            Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+
+        public static float Min(float a, float b) => a < b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
+        // The params forms return 0 when given no values.
+        public static float Min(params float[] values) {
+            if (values.Length == 0) return 0f;
+            float m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
+            return m;
+        }
+        public static int Min(params int[] values) {
+            if (values.Length == 0) return 0;
+            int m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
+            return m;
+        }
+        public static float Max(params float[] values) {
+            if (values.Length == 0) return 0f;
+            float m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
+            return m;
+        }
+        public static int Max(params int[] values) {
+            if (values.Length == 0) return 0;
+            int m = values[0];
+            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
+            return m;
+        }
+
+        public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int value) => Math.Abs(value);
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+        public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
+        public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
+
+        public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+        // Halves round to the even number, e.g. 2.5 -> 2.
+        public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static float Round(float f) => (float)Math.Round(f);
+        public static float Floor(float f) => (float)Math.Floor(f);
+        public static float Ceil(float f) => (float)Math.Ceiling(f);
+        public static float Sqrt(float f) => (float)Math.Sqrt(f);
+        public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Cos(float f) => (float)Math.Cos(f);
+        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+        // 1 for zero and positive values, -1 for negative ones.
+        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+
+        public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
+        public static float PingPong(float t, float length) {
+            t = Repeat(t, length * 2f);
+            return length - Abs(t - length);
+        }
+        public static float MoveTowards(float current, float target, float maxDelta) {
+            if (Abs(target - current) <= maxDelta) return target;
+            return current + Sign(target - current) * maxDelta;
+        }
+        // Shortest signed difference in degrees, in [-180, 180].
+        public static float DeltaAngle(float current, float target) {
+            float delta = Repeat(target - current, 360f);
+            if (delta > 180f) delta -= 360f;
+            return delta;
+        }
+    }
+}
