@@ -5,7 +5,7 @@ using UnityEngine;
 namespace DRABELIA
 {
     /// <summary>
-    /// Plays a UI sound by id through UEDelegate.OnPlayUISound.
+    /// Plays a UI sound by id through the function set by SetPlayAudio, else UEDelegate.OnPlayUISound.
     /// </summary>
     public class UIActionPlayAudio : UIAction
     {
@@ -19,9 +19,11 @@ namespace DRABELIA
         {
             Debug.Log("UIActionPlayAudio:播放声音");
             base.DoAction(param, call);
-            // Without a registered handler nothing plays, but EndAction still runs so the tab is
-            // not blocked.
-            if (UEDelegate.OnPlayUISound != null)
+            // A function set through SetPlayAudio plays it first. Without any handler nothing
+            // plays, but EndAction still runs so the tab is not blocked.
+            if (playAudio != null)
+                playAudio(audioId);
+            else if (UEDelegate.OnPlayUISound != null)
                 UEDelegate.OnPlayUISound.Invoke(audioId);
             else Debug.Log("UEDelegate.OnPlayUISound未初始化");
             EndAction();
@@ -34,7 +36,7 @@ namespace DRABELIA
         }
 
         /// <summary>
-        /// The stored delegate is never called; DoAction uses UEDelegate.OnPlayUISound.
+        /// DoAction plays through this function instead of UEDelegate.OnPlayUISound.
         /// </summary>
         public void SetPlayAudio(Action<string> action)
         {

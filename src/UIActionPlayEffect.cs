@@ -23,7 +23,7 @@ namespace DRABELIA
 			oriActive = actionGo.activeInHierarchy;
 			// Activation comes first, since a particle system on an inactive object does not play.
 			actionGo.SetActive(value: true);
-			if (actionGo.HasComponent<ParticleSystem>(out var component))
+			if (actionGo.HasComponent<ParticleSystem>(out ParticleSystem component))
 			{
 				component.Play();
 			}

@@ -207,6 +207,7 @@ namespace DRABELIA
                     var uiCtrlTabData = uiCtrldata.controllerTabData[j];
                     //添加并获取的Tab
                     var tab = ctrl.AddTab(uiCtrlTabData.tabName, uiCtrlTabData.delayTime);
+                    tab.ignore = uiCtrlTabData.ignore;
                     for (int k = 0; k < uiCtrlTabData.uiActionData.Count; k++)
                     {
                         var actionData = uiCtrlTabData.uiActionData[k];
@@ -323,7 +324,7 @@ namespace DRABELIA
             return false;
         }
         /// <summary>
-        /// Fills a delegate that UIActionPlayAudio.DoAction does not use.
+        /// Routes every PlayAudio action's sound through the given function.
         /// </summary>
         public void SetPlayAudioFanc(Action<string> fanction)
         {

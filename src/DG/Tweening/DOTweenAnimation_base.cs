@@ -2,9 +2,6 @@ namespace DG.Tweening
 {
     using DG.Tweening.Core;
     using DG.Tweening.Core.Easing;
-    using DG.Tweening.Core.Enums;
-    using DG.Tweening.Plugins.Core.PathCore;
-    using DG.Tweening.Plugins.Options;
     using UnityEngine;
     using UnityEngine.Events;
     using UnityEngine.UI;
