@@ -215,7 +215,7 @@ namespace DRABELIA
                 case UEAnimationType.Scale:
                     oriValueV3 = actionGo.transform.localScale;
                     if (customBeginValue)
-                        actionGo.transform.localScale = optionalBool0 ? Vector3.one * endValueFloat : beginValueV3;
+                        actionGo.transform.localScale = optionalBool0 ? Vector3.one * beginValueFloat : beginValueV3;
                     tween = actionGo.transform.
                                         DOScale(optionalBool0 ? new Vector3(endValueFloat, endValueFloat, endValueFloat) : endValueV3, duration);
 
