@@ -118,8 +118,6 @@ namespace DRABELIA {
             // again does nothing even when parent grey differs.
             set {
                 if (_isGray != value) {
-                    // _isGray is still the old value here; SetElementGray relies on that to save
-                    // the original material only on the first switch to grey.
                     SetElementGray(getGrey(value));
                     SetGrayWithChildrens(value , BGrayWithChildren);
                     _isGray = value;
@@ -152,9 +150,9 @@ namespace DRABELIA {
                 var mg = GetComponent<MaskableGraphic>();
                 if (mg == null)
                     return;
-                // Saves the material only on a not-grey to grey change, so a repeated grey call
-                // does not save the grey material as the original.
-                if (bGrey && !_isGray) {
+                // Saves the material only while it is not the grey one, so a repeated grey call
+                // (own or from a parent) does not save the grey material as the original.
+                if (bGrey && mg.material != _imageGreyMaterial) {
                     _oriImageMaterial = mg.material;
                 }
 

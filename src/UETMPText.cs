@@ -103,7 +103,7 @@ namespace DRABELIA
             if (Text == null || Text.fontSharedMaterial == null) return;
             // The source material is captured only on the change into grey, so repeated grey calls
             // never store the grey material as the original.
-            if (bGrey && !_isGray)
+            if (bGrey && Text.fontMaterial != m_TMP_GrayMat)
             {
                 m_srcMat = Text.fontMaterial;
             }

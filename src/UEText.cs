@@ -113,7 +113,7 @@ namespace DRABELIA
             EllipsisOnRight, //拖尾省略号在右边
         }
 
-        private Color gray = Color.black;
+        private Color gray = Color.clear;
 
         /// <summary>
         /// 还原真实颜色
