@@ -92,6 +92,7 @@ namespace DRABELIA
 
         private void Update()
         {
+            UpdateRichTextAlpha();
         }
 
         private UETMPText.TextEllipsisType ellipsType = UETMPText.TextEllipsisType.NoEllipsis; //拖尾省略类型
@@ -182,9 +183,7 @@ namespace DRABELIA
                             tar = ori + tempAChar;
                         else if (ori.Length == 8)   // 颜色中存在alpha
                             tar = ori.Substring(0, 6) + tempAChar;
-                        // Replace acts on every occurrence of the hex string, including plain text
-                        // that happens to match it.
-                        pureTxt = pureTxt.Replace(ori, tar);
+                        pureTxt = pureTxt.Replace("#" + ori + ">", "#" + tar + ">");
                     }
                     text = pureTxt;
                 }

@@ -174,7 +174,7 @@ namespace DRABELIA
                             tar = ori + tempAChar;
                         else if(ori.Length == 8)   // 颜色中存在alpha
                             tar = ori.Substring(0, 6) + tempAChar;
-                        pureTxt = pureTxt.Replace(ori, tar);
+                        pureTxt = pureTxt.Replace("#" + ori + ">", "#" + tar + ">");
                     }
                     text = pureTxt;
                 }

@@ -1,0 +1,51 @@
+using DRABELIA;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace UE.Tests {
+    public class SortingTests : SceneTest {
+        [Fact]
+        public void OrderAdjustLiftsAPanelAboveASiblingDrawnLater() {
+            var canvas = Canvas(10);
+            Events<CustomInputModule>();
+            var panel = UI("Panel", canvas).gameObject;
+            panel.AddComponent<Image>();
+            var ue = panel.AddComponent<UEPanel>();
+            ue.orderAdjust = 5;
+            var later = UI("Later", canvas).gameObject;
+            later.AddComponent<Image>();
+            string hit = "";
+            ue.AddClickAction(() => hit += "panel");
+            later.AddComponent<UEEmpty>().AddClickAction(() => hit += "later");
+            Step();
+            var own = panel.GetComponent<Canvas>();
+            Assert.True(own.overrideSorting);
+            Assert.Equal(15, own.sortingOrder);
+            Click(new Vector2(400, 300));
+            Assert.Equal("panel", hit);
+        }
+
+        [Fact]
+        public void NoCanvasIsAddedWithoutAdjustOrParentCanvas() {
+            var flat = UI("Flat", Canvas(10)).gameObject.AddComponent<UEPanel>();
+            var loose = UI("Loose", null).gameObject.AddComponent<UEPanel>();
+            loose.orderAdjust = 5;
+            Step();
+            Assert.True(flat.GetComponent<Canvas>() == null);
+            Assert.True(loose.GetComponent<Canvas>() == null);
+        }
+
+        [Fact]
+        public void APageKeepsOneCanvasAtItsOrder() {
+            var page = UI("Page", Canvas(10)).gameObject.AddComponent<UEPage>();
+            Step();
+            page.SetCanvasOrder(20);
+            page.SetCanvasOrder(30);
+            page.SetPageInfo(7);
+            Assert.Equal(30, page.GetCanvasOrder());
+            Assert.True(Assert.Single(page.GetComponents<Canvas>()).overrideSorting);
+            Assert.Equal(7, page.pageId);
+        }
+    }
+}
