@@ -86,13 +86,13 @@ namespace DRABELIA
 
         void Update()
         {
+            // Cancelled and finished tasks are removed first, so they do not run again and do not
+            // block a new task under the same key.
+            RemoveTask();
             AddTask();
 
             if (tasks.Count == 0)
                 return;
-
-            // Cancelled and finished tasks are removed before the loop, so they do not run again.
-            RemoveTask();
 
             foreach (var kv in tasks)
             {
