@@ -51,13 +51,14 @@ namespace UnityEngine.EventSystems {
             p.pressPosition = position;
             p.pointerPressRaycast = p.pointerCurrentRaycast;
             p.eligibleForClick = true;
+            // Selected before the pointer-down, so that its handlers see this press's selection.
+            var selectable = hit == null ? null : hit.GetComponentInParent<UnityEngine.UI.Selectable>();
+            system.SetSelectedGameObject(selectable != null ? selectable.gameObject : null);
+            p.selectedObject = system.currentSelectedGameObject;
             var press = ExecuteEvents.ExecuteHierarchy(hit, p, ExecuteEvents.pointerDownHandler);
             if (press == null) press = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
             p.pointerPress = press;
             p.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit);
-            var selectable = hit == null ? null : hit.GetComponentInParent<UnityEngine.UI.Selectable>();
-            system.SetSelectedGameObject(selectable != null ? selectable.gameObject : null);
-            p.selectedObject = system.currentSelectedGameObject;
         }
 
         void Release(EventSystem system, Vector2 position) {
