@@ -76,9 +76,8 @@ namespace DRABELIA
         /// <param name="index">索引</param>
         public void moveToIndex(int index)
         {
-            // Index 0 is rejected along with negatives, so the first item can never be targeted;
-            // an index at or past itemCount still reaches GetChild and throws there.
-            if (index < 1 || itemCount == 0)
+            // An index at or past itemCount still reaches GetChild and throws there.
+            if (index < 0 || itemCount == 0)
                 return;
             StartCoroutine(waitForLayoutInitialization(index));
         }
@@ -104,7 +103,7 @@ namespace DRABELIA
                 }
                 else
                 {
-	                float itemYPosition = -itemRect.anchoredPosition.y + itemRect.sizeDelta.y / 2;
+	                float itemYPosition = -itemRect.anchoredPosition.y - itemRect.sizeDelta.y / 2;
 	                content_rect.anchoredPosition = new Vector2(content_rect.anchoredPosition.x, itemYPosition);
                 }
             }
