@@ -50,7 +50,7 @@ namespace DG.Tweening {
         }
     }
 
-    // Controls and queries.
+    // Controls.
     public static class TweenExtensions {
         public static T Play<T>(this T t) where T : Tween {
             if (t != null && t.active && !t.complete) t.playing = true;
@@ -62,11 +62,5 @@ namespace DG.Tweening {
         }
         // Kill(true) first jumps to the end and completes.
         public static void Kill(this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
-
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.playing;
-        public static bool IsComplete(this Tween t) => t != null && t.complete;
-        public static int CompletedLoops(this Tween t) => t.completedLoops;
-        // Before the tween starts a speed-based duration is unknown (the speed is returned).
-        public static float Duration(this Tween t) => t.started ? t.realDuration : t.duration;
     }
 }

@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace DG.Tweening {
     public delegate void TweenCallback();
-    public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
     public enum LoopType { Restart, Yoyo, Incremental }
@@ -18,14 +17,12 @@ namespace DG.Tweening {
     public abstract class Tween {
         public object id;
         public TweenCallback onUpdate, onComplete, onKill;
-
         public bool active { get; internal set; } = true;
-        public object target { get; internal set; }
-        public Ease easeType { get; internal set; } = Ease.OutQuad;
-        public LoopType loopType { get; internal set; } = LoopType.Restart;
-        public bool autoKill { get; internal set; } = true;
-        public bool isSpeedBased { get; internal set; }
-        public bool isIndependentUpdate { get; internal set; }
+
+        internal object target;
+        internal Ease easeType = Ease.OutQuad;
+        internal LoopType loopType = LoopType.Restart;
+        internal bool autoKill = true, isSpeedBased, isIndependentUpdate;
 
         internal float delay, duration, realDuration, delayElapsed, elapsed;
         internal int loops = 1, completedLoops;
@@ -161,7 +158,5 @@ namespace DG.Tweening {
             return TweenManager.Create(null, duration, () => Math.Abs(endValue - startValue),
                 (e, loop) => setter(startValue + (endValue - startValue) * (e + loop)));
         }
-
-        public static int TotalActiveTweens() => TweenManager.tweens.Count;
     }
 }

@@ -47,7 +47,7 @@ namespace UnityEngine.EventSystems {
             return go;
         }
 
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler { return Handlers<T>(go).Count > 0; }
+        static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler { return Handlers<T>(go).Count > 0; }
 
         // The first object, from root upwards, that handles T, without executing anything.
         public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler {
