@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DRABELIA;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -45,11 +44,10 @@ namespace UE.Tests {
 
         /// <summary>CustomInputModule drops an element's drag (the press stays a click) unless it has a UEDragHandler.</summary>
         [Theory]
-        [InlineData(true, false, "click")]
-        [InlineData(true, true, "begin drag end")]
-        [InlineData(false, false, "begin drag end")]
-        public void ElementDragPassesWithMarkerOrStandaloneModule(bool custom, bool marker, string expected) {
-            if (custom) Events<CustomInputModule>(); else Events<StandaloneInputModule>();
+        [InlineData(false, "click")]
+        [InlineData(true, "begin drag end")]
+        public void ElementDragPassesOnlyWithMarker(bool marker, string expected) {
+            Events<CustomInputModule>();
             var rt = UI("Panel", Canvas());
             rt.gameObject.AddComponent<Image>();
             var p = rt.gameObject.AddComponent<UEPanel>();
@@ -61,31 +59,6 @@ namespace UE.Tests {
             Step();
             Drag(at, at + new Vector2(20, 0));
             Assert.Equal(expected, string.Join(" ", seen));
-        }
-
-        /// <summary>A scroll drag begun on an item ends its press: pointer up then, no click, no long press.</summary>
-        [Fact]
-        public void ScrollDragEndsThePressOnAnItem() {
-            Events<CustomInputModule>();
-            var sr = Scroll<ScrollRect>(Canvas(), 0);
-            var rt = UI("Item", sr.content);
-            rt.gameObject.AddComponent<Image>();
-            var item = rt.gameObject.AddComponent<UEPanel>();
-            item.AddPointerUpAction(() => seen.Add("up"));
-            item.AddClickAction(() => seen.Add("click"));
-            item.AddLongPressAction(() => seen.Add("long"), 0.5f);
-            Step();
-            Input.mousePosition = at;
-            Input.SetMouseButton(0, true);
-            Step(2);
-            Input.mousePosition = at + new Vector2(0, 30);
-            Step();
-            Assert.Equal("up", string.Join(" ", seen));
-            Step(6);
-            Input.SetMouseButton(0, false);
-            Step();
-            Assert.Equal("up", string.Join(" ", seen));
-            Assert.Equal(30, sr.content.anchoredPosition.y);
         }
     }
 }

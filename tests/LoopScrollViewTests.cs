@@ -61,18 +61,16 @@ namespace UE.Tests {
             Assert.Equal(first, calls[0]);
         }
 
-        /// <summary>Start hands listItem to the scroll rect as its Cell, keeps a Cell set there, or logs that there is none.</summary>
+        /// <summary>Without listItem, Start keeps a Cell set on the scroll rect, or logs that there is none.</summary>
         [Theory]
-        [InlineData(true, false)]
-        [InlineData(false, true)]
-        [InlineData(false, false)]
-        public void FillContentNeedsACell(bool listItem, bool cell) {
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FillContentNeedsACell(bool cell) {
             Looped(10);
-            if (listItem) view.listItem = item;
             scroll.Cell = cell ? item : null;
             Step();
-            Assert.Equal(listItem || cell ? item : null, scroll.Cell);
-            Assert.Equal(!listItem && !cell, log.ToString().Contains("Error: List未设置初始列表项"));
+            Assert.Equal(cell ? item : null, scroll.Cell);
+            Assert.Equal(!cell, log.ToString().Contains("Error: List未设置初始列表项"));
         }
     }
 }

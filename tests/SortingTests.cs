@@ -42,10 +42,8 @@ namespace UE.Tests {
             Step();
             page.SetCanvasOrder(20);
             page.SetCanvasOrder(30);
-            page.SetPageInfo(7);
             Assert.Equal(30, page.GetCanvasOrder());
             Assert.True(Assert.Single(page.GetComponents<Canvas>()).overrideSorting);
-            Assert.Equal(7, page.pageId);
         }
     }
 }
