@@ -48,8 +48,6 @@ namespace DG.Tweening {
             return Make(target, duration, () => { s = target.localScale; return (endValue - s).magnitude; },
                 (e, loop) => target.localScale = Lerp(s, endValue, e + loop));
         }
-        public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
         // Shakes end back on their start value.
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10,

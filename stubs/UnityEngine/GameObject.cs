@@ -20,7 +20,6 @@ namespace UnityEngine {
         }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public int layer { get { return m_Layer; } set { m_Layer = value; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy {
@@ -76,7 +75,7 @@ namespace UnityEngine {
             if (type == typeof(RectTransform)) return ConvertToRect();
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 }) {
+                foreach (var req in new[] { rc.m_Type0, rc.m_Type1 }) {
                     if (req != null && !req.IsAssignableFrom(type) && GetComponent(req) == null) AddComponent(req);
                 }
             }
@@ -97,10 +96,6 @@ namespace UnityEngine {
             var list = new List<T>();
             foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) list.Add(t);
             return list.ToArray();
-        }
-        public T GetComponentInChildren<T>(bool includeInactive = false) {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
             var list = new List<T>();
@@ -137,12 +132,9 @@ namespace UnityEngine {
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-        public string tag { get; set; } = "Untagged";
 
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
@@ -219,43 +211,34 @@ namespace UnityEngine {
 
     public sealed class Coroutine {
         readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         object wait;
         int waitFrame;
         float waitStart;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
+        // WaitForSeconds waits scaled time; anything else (null) waits a frame.
         internal bool Ready() {
             if (wait is WaitForSeconds w) return Time.time >= waitStart + w.m_Seconds;
-            if (wait is Coroutine c) return c.done;
             return Time.frameCount > waitFrame;
         }
 
-        // Runs the routine until its next yield; nested enumerators run inside it.
+        // Runs the routine until its next yield.
         internal void MoveNext() {
-            while (!done) {
-                bool more;
-                try {
-                    more = stack.Peek().MoveNext();
-                } catch (Exception e) {
-                    Debug.LogException(e);
-                    more = false;
-                    stack.Clear();
-                }
-                if (!more) {
-                    if (stack.Count > 0) stack.Pop();
-                    if (stack.Count == 0) { done = true; owner.m_Coroutines.Remove(this); return; }
-                    continue;
-                }
-                var y = stack.Peek().Current;
-                if (y is IEnumerator nested) { stack.Push(nested); continue; }
-                wait = y;
-                waitFrame = Time.frameCount;
-                waitStart = Time.time;
-                return;
+            if (done) return;
+            bool more;
+            try {
+                more = routine.MoveNext();
+            } catch (Exception e) {
+                Debug.LogException(e);
+                more = false;
             }
+            if (!more) { done = true; owner.m_Coroutines.Remove(this); return; }
+            wait = routine.Current;
+            waitFrame = Time.frameCount;
+            waitStart = Time.time;
         }
     }
 

@@ -149,8 +149,7 @@ namespace UnityEngine {
             var m = Find(target.GetType(), name);
             if (m == null) return;
             try {
-                var r = m.Invoke(target, null);
-                if (r is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
+                m.Invoke(target, null);
             } catch (TargetInvocationException e) {
                 Debug.LogException(e.InnerException);
             }

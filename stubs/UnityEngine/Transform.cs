@@ -12,24 +12,19 @@ namespace UnityEngine {
         public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
 
         public Transform GetChild(int index) {
             if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
             return m_Children[index];
         }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-        public void SetSiblingIndex(int index) {
+        public void SetAsLastSibling() {
             if (m_Parent == null) return;
-            var list = m_Parent.m_Children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
+            m_Parent.m_Children.Remove(this);
+            m_Parent.m_Children.Add(this);
         }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // Finds a descendant by a "a/b" path of names, inactive ones included.
         public Transform Find(string path) {

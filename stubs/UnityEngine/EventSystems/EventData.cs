@@ -17,19 +17,15 @@ namespace UnityEngine.EventSystems {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
     }
 
     public struct RaycastResult {
         public GameObject gameObject { get; set; }
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public interface IEventSystemHandler { }

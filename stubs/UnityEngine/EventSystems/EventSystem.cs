@@ -7,13 +7,7 @@ namespace UnityEngine.EventSystems {
         // Enabled systems in the order they were enabled; the first is current.
         static readonly List<EventSystem> s_Systems = new List<EventSystem>();
 
-        public static EventSystem current {
-            get { return s_Systems.Count > 0 ? s_Systems[0] : null; }
-            set {
-                if (value == null || !s_Systems.Remove(value)) return;
-                s_Systems.Insert(0, value);
-            }
-        }
+        public static EventSystem current { get { return s_Systems.Count > 0 ? s_Systems[0] : null; } }
 
         GameObject m_CurrentSelected;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine.EventSystems {
     [RequireComponent(typeof(EventSystem))]
     public abstract class BaseInputModule : UIBehaviour {
-        protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
-
         public abstract void Process();
     }
 
@@ -48,8 +46,6 @@ namespace UnityEngine.EventSystems {
             p.dragging = false;
             Raycast(system);
             var hit = p.pointerCurrentRaycast.gameObject;
-            p.pressPosition = position;
-            p.pointerPressRaycast = p.pointerCurrentRaycast;
             p.eligibleForClick = true;
             // Selected before the pointer-down, so that its handlers see this press's selection.
             var selectable = hit == null ? null : hit.GetComponentInParent<UnityEngine.UI.Selectable>();

@@ -19,11 +19,9 @@ namespace UnityEngine.EventSystems {
             return Pivot(t.m_Parent) + new Vector2(lp.x * s.x, lp.y * s.y);
         }
 
-        // rt.rect on screen: around the pivot, scaled by the accumulated scale including rt's own.
-        internal static Rect Of(RectTransform rt) { return Of(rt, new Vector4(0, 0, 0, 0)); }
-
-        // The same rect shrunk first, in rt's own units, by a padding (x = left, y = bottom, z = right, w = top;
-        // a negative padding grows it), so that a padding keeps its meaning when rt is scaled.
+        // rt.rect on screen: around the pivot, scaled by the accumulated scale including rt's own, and shrunk
+        // first, in rt's own units, by a padding (x = left, y = bottom, z = right, w = top; a negative padding
+        // grows it), so that a padding keeps its meaning when rt is scaled.
         internal static Rect Of(RectTransform rt, Vector4 padding) {
             var p = Pivot(rt);
             var s = Scale(rt);

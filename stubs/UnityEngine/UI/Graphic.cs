@@ -27,7 +27,6 @@ namespace UnityEngine.UI {
         public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         // x left, y bottom, z right, w top: how far the hit area is pulled in from each edge.
         public Vector4 raycastPadding { get { return m_RaycastPadding; } set { m_RaycastPadding = value; } }
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         // Nothing is rebuilt here: there is no mesh.
         public virtual void SetAllDirty() { }
@@ -35,11 +34,7 @@ namespace UnityEngine.UI {
 
     public abstract class MaskableGraphic : Graphic { }
 
-    public class Image : MaskableGraphic {
-        [SerializeField] Sprite m_Sprite;
-
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-    }
+    public class Image : MaskableGraphic { }
 
     public class RawImage : MaskableGraphic {
         [SerializeField] Texture m_Texture;

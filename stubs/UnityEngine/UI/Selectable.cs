@@ -7,15 +7,13 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
     // A control takes the press itself, as in Unity, so a parent's pointer-down handler does not.
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler {
-        [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         // Set by whoever builds the control (Unity's editor fills it in); null until then.
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
-        // Active, enabled and interactable: only then does a control answer the pointer.
-        protected bool Usable { get { return isActiveAndEnabled && m_Interactable; } }
+        // Active and enabled: only then does a control answer the pointer.
+        protected bool Usable { get { return isActiveAndEnabled; } }
 
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
