@@ -78,8 +78,8 @@ namespace DRABELIA
         /// <param name="key">key</param>
         public void CancelDelayInvoke(string key)
         {
-            // Only tasks already merged can be found. A task scheduled earlier in the same frame
-            // is not yet in the dictionary.
+            // A task scheduled earlier in the same frame is still queued, not yet in the dictionary.
+            add_task.RemoveAll(t => t.key == key);
             if (tasks.ContainsKey(key))
                 removed_task.Add(tasks[key]);
         }

@@ -155,7 +155,7 @@ namespace DRABELIA
         {
             // Revert does not clear currentPage, unlike Reset.
             _selectedIndex = -1;
-            for (int i = 0; i < ctrlTabList.Count; i++)
+            for (int i = ctrlTabList.Count - 1; i >= 0; i--)
             {
                 ctrlTabList[i].Revert();
             }

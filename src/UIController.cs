@@ -144,7 +144,10 @@ namespace DRABELIA
 
         public void Revert()
         {
-            for(int i = 0; i < openActions.Count; i++)
+            // An ignored tab ran nothing, so it has nothing to undo.
+            if (ignore)
+                return;
+            for(int i = openActions.Count - 1; i >= 0; i--)
             {
                 openActions[i].Revert();
             }

@@ -37,17 +37,17 @@ namespace UE.Tests {
         int completed;
 
         /// <summary>
-        /// c0: tab0 hides Panel; tab1, 0.5 s later, moves Icon to (100,0,0) over 1 s and plays
-        /// "whoosh"; tab2 is ignored and would grey Icon.
+        /// c0: tab0 hides Panel twice; tab1, 0.5 s later, moves Icon to (100,0,0) over 1 s, plays
+        /// "whoosh" and hides Panel; tab2 is ignored and would grey Icon.
         /// </summary>
         void Build(AutoPlayTimingType autoPlay) {
-            var data = Data(autoPlay, Act(UIActionType.Display, "Panel"));
+            var data = Data(autoPlay, Act(UIActionType.Display, "Panel"), Act(UIActionType.Display, "Panel"));
             var c0 = data.controllerData[0];
             c0.AddControllerTabData("");
             c0.controllerTabData[1].delayTime = 0.5f;
             c0.controllerTabData[1].uiActionData = new List<UIActionData> {
                 new UIActionData { actionType = UIActionType.Position, gameObjectPath = "Icon", posValue = new Vector3(100, 0, 0), byAnim = true, animTime = 1f },
-                new UIActionData { actionType = UIActionType.PlayAudio, audioId = "whoosh" } };
+                new UIActionData { actionType = UIActionType.PlayAudio, audioId = "whoosh" }, Act(UIActionType.Display, "Panel") };
             c0.AddControllerTabData("");
             c0.controllerTabData[2].ignore = true;
             c0.controllerTabData[2].uiActionData[0] = new UIActionData { actionType = UIActionType.SetGray, gameObjectPath = "Icon", isGray = true };
@@ -120,6 +120,10 @@ namespace UE.Tests {
             Assert.Equal(plays ? 2 : 1, completed);
         }
 
+        /// <summary>
+        /// Revert undoes back to front, so Panel shows as before tab0, and leaves the ignored tab's
+        /// Icon alone.
+        /// </summary>
         [Fact]
         public void RevertIsRefusedWhilePlayingAndRestoresAfter() {
             Build(AutoPlayTimingType.Start);
@@ -129,17 +133,24 @@ namespace UE.Tests {
             Assert.False(panel.gameObject.activeSelf);
             Assert.NotEqual(Vector3.zero, icon.localPosition);
             Step(12);
+            icon.GetComponent<UEEmpty>().isGray = true;
             controller.Revert();
             Assert.True(panel.gameObject.activeSelf);
             Assert.Equal(Vector3.zero, icon.localPosition);
+            Assert.True(icon.GetComponent<UEEmpty>().isGray);
             Assert.Single(log.ToString().Split('\n'), l => l.Contains("不可Revert"));
         }
 
-        [Fact]
-        public void EndImmediatelyInTheDelayRunsTheTabOnce() {
+        /// <summary>
+        /// EndImmediately in the frame the tab opens (its timer still queued) or later in its delay.
+        /// </summary>
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void EndImmediatelyInTheDelayRunsTheTabOnce(int frames) {
             CatchSounds();
             Build(AutoPlayTimingType.Start);
-            Step(2);
+            Step(frames);
             controller.GetController("c0").EndImmediately();
             Assert.Equal("whoosh", sounds);
             Step(9);
@@ -157,7 +168,7 @@ namespace UE.Tests {
             panel.gameObject.SetActive(false);
             string mine = "";
             controller.SetPlayAudioFanc(s => mine += s);
-            controller.SetCtrlActionParam("c0", 0, 0, true);
+            controller.SetCtrlActionParam("c0", 0, 1, true);
             controller.Play("c0");
             Assert.True(panel.gameObject.activeSelf);
             Step(6);
@@ -168,7 +179,7 @@ namespace UE.Tests {
         [Theory]
         [InlineData("c9", 0, 0, "Get UEController failed,ctrlName=c9")]
         [InlineData("c0", 3, 0, "Get ControllerTab failed,tabIndex=3")]
-        [InlineData("c0", 1, 2, "Get UIAction failed,actionIndex=2")]
+        [InlineData("c0", 1, 3, "Get UIAction failed,actionIndex=3")]
         public void GetUIActionLogsTheLevelThatFails(string ctrl, int tab, int action, string error) {
             Build(AutoPlayTimingType.None);
             Assert.IsType<UIActionPlayAudio>(controller.GetUIAction("c0", 1, 1));

@@ -43,7 +43,7 @@ namespace UE.Tests {
         }
 
         /// <summary>
-        /// A cancel finds only a task a frame old; the key is free again once cancelled.
+        /// A cancel stops a task, queued or a frame old; the key is free again once cancelled.
         /// </summary>
         [Fact]
         public void CancelStopsATaskAndFreesItsKey() {
@@ -55,9 +55,9 @@ namespace UE.Tests {
             timers.CancelDelayInvoke("a");
             timers.DelayInvoke("a", 0.5f, () => Mark("c"));
             Step(3);
-            Assert.Equal("b", ran);
+            Assert.Equal("", ran);
             Step();
-            Assert.Equal("bc", ran);
+            Assert.Equal("c", ran);
             Assert.DoesNotContain("Error", log.ToString());
         }
 
