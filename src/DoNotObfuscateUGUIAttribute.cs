@@ -1,9 +1,11 @@
 using System;
 
-namespace DRABELIA {
+namespace DRABELIA
+{
     /// <summary>
     /// Marks a type whose names an obfuscator must keep.
     /// </summary>
-    public class DoNotObfuscateUGUIAttribute : Attribute {
+    public class DoNotObfuscateUGUIAttribute : Attribute
+    {
     }
 }

@@ -1,10 +1,12 @@
 using UnityEngine;
 
-namespace DRABELIA {
+namespace DRABELIA
+{
     /// <summary>
     /// Marker: CustomInputModule passes a drag through only to objects with this, a ScrollRect or
     /// a LoopScrollRect.
     /// </summary>
-    public class UEDragHandler : MonoBehaviour {
+    public class UEDragHandler : MonoBehaviour
+    {
     }
 }

@@ -102,8 +102,8 @@ namespace DRABELIA
         public override void SetElementGray(bool bGrey)
         {
             if (Text == null || Text.fontSharedMaterial == null) return;
-            // The source material is captured only on the change into grey, so repeated grey calls
-            // never store the grey material as the original.
+            // The source material is saved only while the current one is not the grey material, so
+            // repeated grey calls never store the grey material as the original.
             if (bGrey && Text.fontMaterial != m_TMP_GrayMat)
             {
                 m_srcMat = Text.fontMaterial;
