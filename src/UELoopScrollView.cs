@@ -72,6 +72,7 @@ namespace DRABELIA
                             }
 
                             go.name = "item" + i;
+                            go.SetActive(true);
                         }
 
                         while (layoutGroup.transform.childCount > value)

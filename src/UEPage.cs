@@ -43,8 +43,8 @@ namespace DRABELIA
         }
 
         /// <summary>
-        /// This also adds a Canvas if one is missing. The new Canvas makes GetComponentInParent
-        /// find it first, so a page without override sorting reports that canvas's order.
+        /// This also adds a Canvas if one is missing. A page without override sorting reports the
+        /// order of the Canvas above it, or 0 without one.
         /// </summary>
         public int GetCanvasOrder()
         {
@@ -55,7 +55,7 @@ namespace DRABELIA
             }
             else
             {
-                var parentCanvas = GetComponentInParent<Canvas>();
+                var parentCanvas = transform.parent != null ? transform.parent.GetComponentInParent<Canvas>() : null;
                 if (parentCanvas != null)
                 {
                     return parentCanvas.sortingOrder;

@@ -100,7 +100,7 @@ namespace DRABELIA
                     if (!mStarted) Start();
                     // The enlarged padding is applied on every tween update of the press.
                     tweenTarget.DOScale(Vector3.Scale(mScale, pressed), duration).onUpdate = delegate {
-                        if(btn != null && initPos != null)
+                        if(btn != null && bSet)
                         {
                             btn.targetGraphic.raycastPadding = newPadding;
                         }
@@ -125,7 +125,7 @@ namespace DRABELIA
                     if (!mStarted) Start();
                     // The original padding returns only when the scale-back finishes.
                     tweenTarget.DOScale(mScale, duration).onComplete = delegate {
-                        if(btn != null && initPos != null)
+                        if(btn != null && bSet)
                         {
                             btn.targetGraphic.raycastPadding = initPos;
                         }
@@ -147,7 +147,7 @@ namespace DRABELIA
                 if (!mStarted) Start();
                 // Disabling snaps to hover rather than the recorded scale, with no tween.
                 tweenTarget.localScale = hover;
-                if (btn != null && initPos != null)
+                if (btn != null && bSet)
                 {
                     btn.targetGraphic.raycastPadding = initPos;
                 }

@@ -30,6 +30,7 @@ namespace DRABELIA
             set
             {
                 Text.text = value;
+                originalA = -1;
             }
         }
 
@@ -161,7 +162,7 @@ namespace DRABELIA
         private float originalA = -1;
 
         /// <summary>
-        /// Runs only when alpha changes and writes the label alpha into every colour tag. Example:
+        /// Runs on a new alpha or text and writes the label alpha into every colour tag. Example:
         /// alpha 0.5 gives 127, or 7F, so ff0000 becomes ff00007F.
         /// </summary>
         private void UpdateRichTextAlpha()
@@ -185,7 +186,7 @@ namespace DRABELIA
                             tar = ori.Substring(0, 6) + tempAChar;
                         pureTxt = pureTxt.Replace("#" + ori + ">", "#" + tar + ">");
                     }
-                    text = pureTxt;
+                    Text.text = pureTxt;
                 }
             }
         }

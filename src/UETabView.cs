@@ -176,7 +176,8 @@ namespace DRABELIA
 		{
             if (button.selectNode != null)
 				button.selectNode.gameObject.SetActive(select);        //点击状态
-            button.title.gameObject.SetActive(!select);        //正常状态文本
+            if (button.title != null)
+				button.title.gameObject.SetActive(!select);        //正常状态文本
 
             UnityEngine.UI.Image bkg = null;
             if (button.gameObject.HasComponent<UnityEngine.UI.Image>(out bkg, false))

@@ -83,8 +83,8 @@ namespace DRABELIA
             {
                 if (isText) {
                     Text.text = value;
-                    // Rewrites the tag alphas after each assignment; setting text again inside
-                    // that call is harmless because alpha has not changed the second time.
+                    // A new text resets originalA, so its tags take the alpha at once.
+                    originalA = -1;
                     UpdateRichTextAlpha();
                 }
                 else
@@ -176,7 +176,7 @@ namespace DRABELIA
                             tar = ori.Substring(0, 6) + tempAChar;
                         pureTxt = pureTxt.Replace("#" + ori + ">", "#" + tar + ">");
                     }
-                    text = pureTxt;
+                    Text.text = pureTxt;
                 }
             }
         }

@@ -49,6 +49,7 @@ namespace DRABELIA
                     if (tweener != null)
                     {
                         lstCheckTweeners.Add(tweener);
+                        tweener.mEnded = false;
                         CheckTweenFinish(tweener);
                     }
                 }

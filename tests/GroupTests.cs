@@ -73,7 +73,7 @@ namespace UE.Tests {
             var bar = UI("ButtonGroup", tabs.transform, 0, 150).gameObject.AddComponent<UEContainer>();
             var pages = UI("ContainerGroup", tabs.transform, 0, -50).gameObject.AddComponent<UEContainer>();
             Button(bar.transform, -300).name = "Tab";
-            Button(bar.transform, -100);
+            Object.DestroyImmediate(Button(bar.transform, -100).title.gameObject); // an icon tab
             UI("Panel", pages.transform).gameObject.AddComponent<UEContainer>();
             UI("Panel1", pages.transform).gameObject.AddComponent<UEContainer>();
             tabs.count = 4;

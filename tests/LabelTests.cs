@@ -22,6 +22,9 @@ namespace UE.Tests {
             label.color = Color.white;
             Step();
             Assert.Equal("<color=#ff0000FF>Hi</color>", (string)label.text);
+            label.text = "<color=#abcdef>A</color>";
+            Step();
+            Assert.Equal("<color=#abcdefFF>A</color>", (string)label.text);
         }
 
         /// <summary>Two tags of one colour each take the alpha once; hex in plain text stays.</summary>

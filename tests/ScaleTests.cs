@@ -79,18 +79,24 @@ namespace UE.Tests {
         [Fact]
         public void TwoTouchesAndDisabledAreIgnoredDisablingSnapsToHover() {
             Build();
+            var own = new Vector4(5, 5, 5, 5);
+            image.raycastPadding = own;
+            scale.enabled = false;
+            scale.enabled = true;
             Input.touchCount = 2;
             Press(true);
             Step(2);
             Assert.Equal(Vector3.one, rt.localScale);
             Press(false);
+            Step(2);
+            Assert.Equal(own, image.raycastPadding);
             Input.touchCount = 1;
             Press(true);
             Step(2);
             Assert.Equal(0.9f, rt.localScale.x, 4);
             scale.enabled = false;
             Assert.Equal(Vector3.one, rt.localScale);
-            Assert.Equal(Vector4.zero, image.raycastPadding);
+            Assert.Equal(own, image.raycastPadding);
             Press(false);
             Press(true);
             Step(2);

@@ -101,8 +101,9 @@ namespace UE.Tests {
         }
 
         /// <summary>
-        /// Growing appends copies (or bare rects without a template), a negative count does
-        /// nothing, shrinking drops the last children and stops at the template.
+        /// Growing appends active copies of the hidden template (or bare rects without one), a
+        /// negative count does nothing, shrinking drops the last children and stops at the
+        /// template.
         /// </summary>
         [Theory]
         [InlineData(typeof(UEScrollView))]
@@ -110,19 +111,20 @@ namespace UE.Tests {
         [InlineData(typeof(UELoopScrollView))]
         public void ItemCountKeepsOrderAndTemplate(Type type) {
             dynamic view = Make(type, true);
+            item.gameObject.SetActive(false);
             Assert.Equal(1, view.itemCount);
             view.itemCount = 2;
             view.listItem = view is UELoopScrollView ? (dynamic)item : item.gameObject;
             view.itemCount = 4;
             view.itemCount = -1;
-            Assert.Equal("Item,item1,item2,item3", Names());
+            Assert.Equal("Item-,item1,item2,item3", Names());
             Assert.Null(content.GetChild(1).GetComponent<Image>());
             Assert.NotNull(content.GetChild(3).GetComponent<Image>());
             Assert.Same(content.GetChild(3).gameObject, view.GetItem(3));
             Assert.Null(view.GetItem(4));
             Assert.Null(view.GetItem(-1));
             view.itemCount = 0;
-            Assert.Equal("Item", Names());
+            Assert.Equal("Item-", Names());
         }
 
         /// <summary>

@@ -40,6 +40,8 @@ namespace UE.Tests {
         public void APageKeepsOneCanvasAtItsOrder() {
             var page = UI("Page", Canvas(10)).gameObject.AddComponent<UEPage>();
             Step();
+            Assert.Equal(10, page.GetCanvasOrder());
+            Assert.Equal(0, UI("Loose", null).gameObject.AddComponent<UEPage>().GetCanvasOrder());
             page.SetCanvasOrder(20);
             page.SetCanvasOrder(30);
             Assert.Equal(30, page.GetCanvasOrder());

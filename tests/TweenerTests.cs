@@ -109,7 +109,7 @@ namespace UE.Tests {
             var c = list.gameObject.AddComponent<UETweenLayoutGroup>();
             foreach (var t in new UETweener[] { a, b, c }) t.enabled = false;
             a.duration = 0.5f;
-            a.onFinished.Add(new EventDelegate { target = c, methodName = "PlayForward" });
+            a.onFinished.Add(new EventDelegate { target = c, methodName = "ResetPlay" });
             var group = panel.parent.gameObject.AddComponent<UETweenGroup>();
             group.tweeners = new UETweener[] { a, b };
             int calls = 0;
@@ -123,6 +123,11 @@ namespace UE.Tests {
             Assert.Equal(1, calls);
             Step(8);
             Assert.Equal(1, calls);
+            group.PlayAll(() => calls++);
+            Step(10);
+            Assert.Equal(1, calls);
+            Step();
+            Assert.Equal(2, calls);
             group.SearchTweeners();
             Assert.Equal(new UETweener[] { a, b, c }, group.tweeners);
         }
