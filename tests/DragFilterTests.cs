@@ -45,7 +45,7 @@ namespace UE.Tests {
         /// <summary>CustomInputModule drops an element's drag (the press stays a click) unless it has a UEDragHandler.</summary>
         [Theory]
         [InlineData(false, "click")]
-        [InlineData(true, "begin drag end")]
+        [InlineData(true, "begin drag click end")]
         public void ElementDragPassesOnlyWithMarker(bool marker, string expected) {
             Events<CustomInputModule>();
             var rt = UI("Panel", Canvas());

@@ -19,7 +19,7 @@ namespace UE.Tests {
             var b = UI("Button", canvas);
             b.gameObject.AddComponent<Image>();
             var button = b.gameObject.AddComponent<UEButton>();
-            button.AddPointerDownAction(() => seen.Add("down"));
+            button.AddPointerDownAction((GameObject go) => seen.Add("down " + go.name));
             button.AddPointerUpAction(() => seen.Add("up"));
             button.AddClickAction(() => seen.Add("click"));
             var top = UI("Top", canvas, 20, 20);
@@ -32,7 +32,7 @@ namespace UE.Tests {
         public void ClickOnOverlapReachesTheButtonOnly() {
             Build();
             Click(new Vector2(420, 320));
-            Assert.Equal("down up click", string.Join(" ", seen));
+            Assert.Equal("down Button up click", string.Join(" ", seen));
         }
 
         [Fact]
@@ -40,7 +40,7 @@ namespace UE.Tests {
             Build();
             pass.passAll = true;
             Click(new Vector2(420, 320));
-            Assert.Equal("down up click panel", string.Join(" ", seen));
+            Assert.Equal("down Button up click panel", string.Join(" ", seen));
         }
     }
 }

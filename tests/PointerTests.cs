@@ -31,7 +31,8 @@ namespace UE.Tests {
             Assert.Equal("click", Seen());
         }
 
-        /// <summary>Click, down and up in their three forms: added twice, called once; removed, not called.</summary>
+        /// <summary>Click, down and up in their three forms: added twice, called once; removed, not called. A press on
+        /// a panel inside a Selectable leaves the selection (the GameObject form's argument) empty.</summary>
         [Fact]
         public void EachFormIsCalledOnceUntilRemoved() {
             Events<CustomInputModule>();
@@ -39,7 +40,7 @@ namespace UE.Tests {
             item.gameObject.AddComponent<Selectable>();
             var p = Panel(item);
             UnityAction a = () => seen.Add("a");
-            UnityAction<GameObject> g = go => seen.Add(go.name);
+            UnityAction<GameObject> g = go => seen.Add(go == null ? "null" : go.name);
             UnityAction<BaseEventData> d = e => seen.Add("d");
             for (int i = 0; i < 2; i++) {
                 p.AddClickAction(a); p.AddClickAction(g); p.AddClickAction(d);
@@ -47,9 +48,9 @@ namespace UE.Tests {
                 p.AddPointerUpAction(a); p.AddPointerUpAction(g); p.AddPointerUpAction(d);
             }
             Press(true);
-            Assert.Equal("a Item d", Seen());
+            Assert.Equal("a null d", Seen());
             Press(false);
-            Assert.Equal("a Item d a Item d", Seen());
+            Assert.Equal("a null d a null d", Seen());
             p.RemoveClickAction(a); p.RemoveClickAction(g); p.RemoveClickAction(d);
             p.RemovePointerDownAction(a); p.RemovePointerDownAction(g); p.RemovePointerDownAction(d);
             p.RemovePointerUpAction(a); p.RemovePointerUpAction(g); p.RemovePointerUpAction(d);
@@ -83,6 +84,7 @@ namespace UE.Tests {
             Assert.Equal(2, once);
         }
 
+        /// <summary>A drag that stays on the pressed panel keeps its click.</summary>
         [Fact]
         public void DragActionsInBothFormsRunUntilRemoved() {
             Events<CustomInputModule>();
@@ -95,14 +97,15 @@ namespace UE.Tests {
                 p.AddDragAction(dr); p.AddDragAction(D);
                 p.AddEndDragAction(e); p.AddEndDragAction(E);
             }
+            p.AddClickAction(() => seen.Add("c"));
             var path = new[] { at + new Vector2(10, 0), at + new Vector2(20, 0) };
             Drag(at, path);
-            Assert.Equal("b B d D d D e E", Seen());
+            Assert.Equal("b B d D d D c e E", Seen());
             p.RemoveBeginDragAction(b); p.RemoveBeginDragAction(B);
             p.RemoveDragAction(dr); p.RemoveDragAction(D);
             p.RemoveEndDragAction(e); p.RemoveEndDragAction(E);
             Drag(at, path);
-            Assert.Equal("", Seen());
+            Assert.Equal("c", Seen());
         }
     }
 }

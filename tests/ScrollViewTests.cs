@@ -218,7 +218,7 @@ namespace UE.Tests {
 
         /// <summary>
         /// moveToIndex ignores negative indexes, an empty list and a view scrolling both ways, and
-        /// moves a horizontal one by x.
+        /// moves a horizontal one by x, to items added just before the frame.
         /// </summary>
         [Fact]
         public void MoveToIndexGuards() {
@@ -235,9 +235,10 @@ namespace UE.Tests {
             Assert.Equal(Vector2.zero, content.anchoredPosition);
             Assert.Equal("", log.ToString());
             view.enableVerticalScroll = false;
-            view.moveToIndex(4);
-            Step(2);
-            Assert.Equal(new Vector2(-110, 0), content.anchoredPosition);
+            view.itemCount = 8;
+            view.moveToIndex(6);
+            Step();
+            Assert.Equal(new Vector2(-210, 0), content.anchoredPosition);
         }
     }
 }

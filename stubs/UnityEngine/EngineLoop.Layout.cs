@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI layout rebuild (UnityEngine): the end-of-frame pass over layout groups,
-// content size fitters and scroll rects.
+// Stand-in for Unity's UI layout rebuild (UnityEngine): the pass over layout groups, content size
+// fitters and scroll rects, at the end of each frame (and, for groups and fitters, at its start).
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -9,7 +9,8 @@ namespace UnityEngine {
         // the fitter sizes it before its group places the children. A content whose LoopScrollRect has
         // live cells is left to it. Then each LoopScrollRect moves and recycles its cells, and last each
         // scroll rect reports a moved content (so a move made by this pass is reported this frame).
-        static partial void StepLayout() {
+        // At the start of a frame only the groups and fitters run, laying out what changed between frames.
+        static partial void StepLayout(bool endOfFrame) {
             var layouts = new List<RectTransform>();
             var scrolls = new List<ScrollRect>();
             foreach (var root in Roots) CollectLayout(root.transform, layouts, scrolls);
@@ -22,6 +23,7 @@ namespace UnityEngine {
                 if (fitter != null) fitter.Fit(group);
                 if (group != null) group.PlaceChildren();
             }
+            if (!endOfFrame) return;
             foreach (var s in scrolls) if (s != null && s.isActiveAndEnabled) s.StepCells();
             foreach (var s in scrolls) if (s != null && s.isActiveAndEnabled) s.CheckMoved();
         }

@@ -20,6 +20,7 @@ namespace UnityEngine {
             Time.Advance(deltaTime);
             Input.Advance();
             behaviours.RemoveAll(b => b.m_Destroyed);
+            StepLayout(false);   // what changed since the last frame, before this frame's scripts
             var frame = behaviours.ToArray();
             foreach (var b in frame) {
                 if (b.Running && !b.m_Started) { b.m_Started = true; Messages.Send(b, "Start"); }
@@ -31,7 +32,7 @@ namespace UnityEngine {
                 foreach (var co in b.m_Coroutines.ToArray()) if (!co.done && co.Ready()) co.MoveNext();
             }
             StepTweens();
-            StepLayout();
+            StepLayout(true);
             var queue = destroyQueue.ToArray();
             destroyQueue.Clear();
             foreach (var o in queue) Object.DestroyImmediate(o);
@@ -50,7 +51,7 @@ namespace UnityEngine {
         }
 
         static partial void StepTweens();
-        static partial void StepLayout();
+        static partial void StepLayout(bool endOfFrame);
         static partial void ResetTweens();
         static partial void ResetUI();
     }

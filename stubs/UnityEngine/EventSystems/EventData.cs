@@ -9,8 +9,11 @@ namespace UnityEngine.EventSystems {
     }
 
     public class BaseEventData {
-        public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
+        readonly EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        // The event system's current selection.
+        public GameObject selectedObject { get { return m_EventSystem.currentSelectedGameObject; } set { m_EventSystem.SetSelectedGameObject(value); } }
     }
 
     public class PointerEventData : BaseEventData {

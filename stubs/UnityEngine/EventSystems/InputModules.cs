@@ -47,10 +47,9 @@ namespace UnityEngine.EventSystems {
             Raycast(system);
             var hit = p.pointerCurrentRaycast.gameObject;
             p.eligibleForClick = true;
-            // Selected before the pointer-down, so that its handlers see this press's selection.
+            // A press on another selectable than the selected one clears the selection; a Selectable selects itself on its pointer-down.
             var selectable = hit == null ? null : hit.GetComponentInParent<UnityEngine.UI.Selectable>();
-            system.SetSelectedGameObject(selectable != null ? selectable.gameObject : null);
-            p.selectedObject = system.currentSelectedGameObject;
+            if ((selectable != null ? selectable.gameObject : null) != system.currentSelectedGameObject) system.SetSelectedGameObject(null);
             var press = ExecuteEvents.ExecuteHierarchy(hit, p, ExecuteEvents.pointerDownHandler);
             if (press == null) press = ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
             p.pointerPress = press;
@@ -81,9 +80,9 @@ namespace UnityEngine.EventSystems {
             if (!pointerEvent.dragging) {
                 ExecuteEvents.Execute(pointerEvent.pointerDrag, pointerEvent, ExecuteEvents.beginDragHandler);
                 pointerEvent.dragging = true;
-                pointerEvent.eligibleForClick = false;
                 if (pointerEvent.pointerPress != null && pointerEvent.pointerPress != pointerEvent.pointerDrag) {
                     ExecuteEvents.Execute(pointerEvent.pointerPress, pointerEvent, ExecuteEvents.pointerUpHandler);
+                    pointerEvent.eligibleForClick = false;
                     pointerEvent.pointerPress = null;
                 }
             }

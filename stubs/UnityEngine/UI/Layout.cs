@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI layout (UnityEngine.UI): LayoutGroup, GridLayoutGroup, VerticalLayoutGroup and
-// ContentSizeFitter, applied by EngineLoop's layout pass at the end of each frame.
+// ContentSizeFitter, applied by EngineLoop's layout pass at the start and end of each frame.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 

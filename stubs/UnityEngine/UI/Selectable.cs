@@ -15,7 +15,8 @@ namespace UnityEngine.UI {
         // Active and enabled: only then does a control answer the pointer.
         protected bool Usable { get { return isActiveAndEnabled; } }
 
-        public virtual void OnPointerDown(PointerEventData eventData) { }
+        // A press selects the control.
+        public virtual void OnPointerDown(PointerEventData eventData) { eventData.selectedObject = gameObject; }
         public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 
