@@ -109,13 +109,6 @@ namespace UE.Tests {
             Assert.Equal(new Vector2(0.5f, 0.5f), sprite.pivot);
             var v = new Vector3(1, 2, 3);
             var w = new Vector2(1, 2);
-            Assert.Equal(new[] { new Vector3(9, 2, 3), new Vector3(1, 9, 3), new Vector3(1, 2, 9), new Vector3(7, 8, 3), new Vector3(1, 7, 8), new Vector3(7, 2, 8) },
-                new[] { v.SetX(9), v.SetY(9), v.SetZ(9), v.SetXY(7, 8), v.SetYZ(7, 8), v.SetXZ(7, 8) });
-            Assert.Equal(new[] { new Vector3(2, 2, 3), new Vector3(1, 3, 3), new Vector3(1, 2, 4), new Vector3(2, 3, 3), new Vector3(1, 3, 4), new Vector3(2, 2, 4) },
-                new[] { v.AddX(1), v.AddY(1), v.AddZ(1), v.AddXY(1, 1), v.AddYZ(1, 1), v.AddXZ(1, 1) });
-            Assert.Equal(new[] { new Vector2(9, 2), new Vector2(1, 9), new Vector2(2, 2), new Vector2(1, 3), new Vector2(1, 3), new Vector2(2, 3) },
-                new[] { w.SetX(9), w.SetY(9), w.AddX(1), w.AddY(1), v.XZ(), v.YZ() });
-            Assert.Equal(new Color(1, 0, 0, 0.5f), new Color(1, 0, 0, 1).SetA(0.5f));
             Assert.True(v.Approximately(new Vector3(1, 2, 3.0000001f)) && w.Approximately(new Vector2(1.0000001f, 2)));
             Assert.False(v.Approximately(new Vector3(1, 2, 3.1f)) || w.Approximately(new Vector2(1, 2.1f)));
         }

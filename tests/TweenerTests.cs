@@ -36,7 +36,7 @@ namespace UE.Tests {
             Assert.Equal(0f, Alpha(panel));
             Assert.Equal(0f, Alpha(icon));
             Assert.Equal(0.8f, slider.value, 3);
-            Assert.Equal("RectOffset (l:20 r:20 t:20 b:20)", list.padding.ToString());
+            Assert.Equal((20, 20, 20, 20), (list.padding.left, list.padding.right, list.padding.top, list.padding.bottom));
             Assert.True(fade.mEnded);
             Assert.False(fade.enabled);
         }

@@ -51,36 +51,30 @@ namespace DG.Tweening {
 
         // Shakes end back on their start value.
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10,
-            float randomness = 90, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) {
-            Quaternion s = default;
-            Vector3[] points = null;
-            return Make(target, duration, () => {
-                s = target.localRotation;
-                points = ShakePoints(duration, strength, vibrato, randomness, fadeOut, randomnessMode);
-                return strength.magnitude;
-            }, (e, loop) => target.localRotation = e <= 0f || e >= 1f ? s : s * Quaternion.Euler(ShakeAt(points, e)));
-        }
+            float randomness = 90, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) =>
+            Shake(target, duration, strength, vibrato, randomness, fadeOut, randomnessMode, () => target.localRotation,
+                (s, o) => target.localRotation = s * Quaternion.Euler(o));
 
         public static Tweener DOShakeScale(this Transform target, float duration, Vector3 strength, int vibrato = 10,
-            float randomness = 90, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) {
-            Vector3 s = default;
-            Vector3[] points = null;
-            return Make(target, duration, () => {
-                s = target.localScale;
-                points = ShakePoints(duration, strength, vibrato, randomness, fadeOut, randomnessMode);
-                return strength.magnitude;
-            }, (e, loop) => target.localScale = s + ShakeAt(points, e));
-        }
+            float randomness = 90, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) =>
+            Shake(target, duration, strength, vibrato, randomness, fadeOut, randomnessMode, () => target.localScale,
+                (s, o) => target.localScale = s + o);
 
         public static Tweener DOShakeAnchorPos(this RectTransform target, float duration, Vector2 strength, int vibrato = 10,
-            float randomness = 90, bool snapping = false, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) {
-            Vector2 s = default;
+            float randomness = 90, bool snapping = false, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) =>
+            Shake(target, duration, strength, vibrato, randomness, fadeOut, randomnessMode, () => target.anchoredPosition,
+                (s, o) => target.anchoredPosition = (Vector2)Snap((Vector3)s + o, snapping));
+
+        // A shake of the value that read gives when the tween starts; write sets it moved by an offset.
+        static Tweener Shake<T>(UnityEngine.Object target, float duration, Vector3 strength, int vibrato, float randomness,
+            bool fadeOut, ShakeRandomnessMode mode, Func<T> read, Action<T, Vector3> write) {
+            T s = default;
             Vector3[] points = null;
             return Make(target, duration, () => {
-                s = target.anchoredPosition;
-                points = ShakePoints(duration, strength, vibrato, randomness, fadeOut, randomnessMode);
+                s = read();
+                points = ShakePoints(duration, strength, vibrato, randomness, fadeOut, mode);
                 return strength.magnitude;
-            }, (e, loop) => target.anchoredPosition = (Vector2)Snap((Vector3)s + ShakeAt(points, e), snapping));
+            }, (e, loop) => write(s, ShakeAt(points, e)));
         }
 
         // The shake's offsets: zero at both ends and vibrato × duration points between, alternating in

@@ -1,7 +1,5 @@
 // Replacement for TextMeshPro (TMPro): text and dropdown components holding state, nothing is drawn.
-using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro {
@@ -38,24 +36,5 @@ namespace TMPro {
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_Dropdown : Selectable {
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
-
-        [SerializeField] RectTransform m_Template;
-        [SerializeField] int m_Value;
-        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
-
-        public RectTransform template { get { return m_Template; } set { m_Template = value; } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-        // Setting a new value invokes onValueChanged.
-        public int value {
-            get { return m_Value; }
-            set {
-                if (m_Value == value) return;
-                m_Value = value;
-                m_OnValueChanged.Invoke(value);
-            }
-        }
-    }
+    public class TMP_Dropdown : DropdownBase { }
 }

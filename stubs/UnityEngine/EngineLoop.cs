@@ -78,7 +78,7 @@ namespace UnityEngine {
         }
     }
 
-    // The host sets the pointer; Down and Up are the changes seen at the start of a frame.
+    // The host sets the pointer; Down is the change seen at the start of a frame.
     public static class Input {
         static readonly bool[] held = new bool[3], was = new bool[3], now = new bool[3];
 
@@ -88,7 +88,6 @@ namespace UnityEngine {
 
         public static bool GetMouseButton(int button) { return now[button]; }
         public static bool GetMouseButtonDown(int button) { return now[button] && !was[button]; }
-        public static bool GetMouseButtonUp(int button) { return !now[button] && was[button]; }
 
         internal static void Advance() {
             for (int i = 0; i < held.Length; i++) { was[i] = now[i]; now[i] = held[i]; }

@@ -10,7 +10,7 @@ namespace UnityEngine {
         internal bool m_ActiveCached;   // the active state the messages were last sent for
         internal int m_Layer;
 
-        public GameObject() : this("New Game Object") { }
+        public GameObject() : this("GameObject") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool live) {
             this.name = name;
@@ -190,7 +190,7 @@ namespace UnityEngine {
 
         public Coroutine StartCoroutine(IEnumerator routine) {
             if (!m_GameObject.activeInHierarchy) {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError(name + ": no coroutine starts on an inactive object");
                 return null;
             }
             var co = new Coroutine(this, routine);

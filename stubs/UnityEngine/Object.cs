@@ -37,7 +37,7 @@ namespace UnityEngine {
 
         public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (IsNull(original)) throw new ArgumentException("Instantiate: nothing to copy");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             if (original is GameObject || original is Component) {
                 var srcGo = original is GameObject g ? g : ((Component)(Object)original).gameObject;

@@ -17,7 +17,7 @@ namespace UnityEngine {
         public int childCount { get { return m_Children.Count; } }
 
         public Transform GetChild(int index) {
-            if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
+            if (index < 0 || index >= m_Children.Count) throw new UnityException(name + " has no child " + index);
             return m_Children[index];
         }
         public void SetAsLastSibling() {

@@ -21,7 +21,7 @@ namespace UnityEngine {
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         // Approximate, like Unity: the squared distance must be below 1e-10.
-        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -72,7 +72,7 @@ namespace UnityEngine {
 
         public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
         public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-        public static bool operator ==(Vector4 a, Vector4 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
+        public static bool operator ==(Vector4 a, Vector4 b) => (a - b).sqrMagnitude < 1e-10f;
         public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
 
         public bool Equals(Vector4 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
@@ -213,11 +213,9 @@ namespace UnityEngine {
         public int bottom { get => m_Bottom; set => m_Bottom = value; }
         public int horizontal => m_Left + m_Right;
         public int vertical => m_Top + m_Bottom;
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RectOffset (l:{0} r:{1} t:{2} b:{3})", m_Left, m_Right, m_Top, m_Bottom);
     }
 
-    public enum WeightedMode { None, In, Out, Both }
+    public enum WeightedMode { None }
 
     [Serializable]
     public struct Keyframe {
@@ -291,19 +289,17 @@ namespace UnityEngine {
         }
     }
 
+    // The float helpers that the library and the other stand-ins call.
     public static class Mathf {
-        public static readonly float Epsilon = float.Epsilon;
+        // Equal but for float rounding: apart by at most a millionth of the larger size.
+        public static bool Approximately(float a, float b) => Math.Abs(a - b) <= 1e-6f * Math.Max(Math.Abs(a), Math.Abs(b));
 
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+        public static int Min(int a, int b) => Math.Min(a, b);
+        public static float Max(float a, float b) => Math.Max(a, b);
+        public static int Max(int a, int b) => Math.Max(a, b);
 
-        public static int Min(int a, int b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
-
-        public static float Abs(float f) => Math.Abs(f);
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
+        public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
+        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
@@ -312,19 +308,17 @@ namespace UnityEngine {
         // Halves round to the even number, e.g. 2.5 -> 2.
         public static float Round(float f) => (float)Math.Round(f);
         public static float Floor(float f) => (float)Math.Floor(f);
-        // 1 for zero and positive values, -1 for negative ones.
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
-        public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-        public static float MoveTowards(float current, float target, float maxDelta) {
-            if (Abs(target - current) <= maxDelta) return target;
-            return current + Sign(target - current) * maxDelta;
-        }
-        // Shortest signed difference in degrees, in [-180, 180].
+        // From current towards target by at most maxDelta.
+        public static float MoveTowards(float current, float target, float maxDelta) =>
+            current < target ? Math.Min(current + maxDelta, target) : Math.Max(current - maxDelta, target);
+
+        // The turn from current to target the short way, in degrees: over -180, up to 180.
         public static float DeltaAngle(float current, float target) {
-            float delta = Repeat(target - current, 360f);
-            if (delta > 180f) delta -= 360f;
-            return delta;
+            float turn = (target - current) % 360f;
+            if (turn > 180f) turn -= 360f;
+            else if (turn <= -180f) turn += 360f;
+            return turn;
         }
     }
 }

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems {
-    public enum EventTriggerType {
-        PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected,
-        Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
-    }
+    public enum EventTriggerType { BeginDrag, Drag, EndDrag }
 
     public class EventTrigger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
         [Serializable]
@@ -15,7 +12,7 @@ namespace UnityEngine.EventSystems {
 
         [Serializable]
         public class Entry {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 

@@ -16,7 +16,7 @@ namespace UnityEngine.EventSystems {
 
         static PointerEventData Pointer(BaseEventData data) {
             if (data is PointerEventData p) return p;
-            throw new ArgumentException("Invalid type: " + (data == null ? "null" : data.GetType().Name) + " passed to event expecting PointerEventData");
+            throw new ArgumentException("a pointer event needs PointerEventData, not " + (data == null ? "null" : data.GetType().Name));
         }
 
         // The components of that one object that handle T and may receive it (a Behaviour only when active and enabled).

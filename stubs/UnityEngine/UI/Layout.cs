@@ -107,11 +107,11 @@ namespace UnityEngine.UI {
         }
     }
 
-    // PreferredSize sizes that axis to what the layout group on the same object needs; MinSize is not
-    // used by the library and leaves the size as it is; so does a fitter without a layout group.
+    // PreferredSize sizes that axis to what the layout group on the same object needs; Unconstrained
+    // leaves the size as it is, and so does a fitter without a layout group.
     [RequireComponent(typeof(RectTransform))]
     public class ContentSizeFitter : UIBehaviour {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, PreferredSize }
 
         [SerializeField] FitMode m_HorizontalFit = FitMode.Unconstrained;
         [SerializeField] FitMode m_VerticalFit = FitMode.Unconstrained;

@@ -56,21 +56,16 @@ namespace UnityEngine.UI {
     public class Slider : Selectable {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
-        [SerializeField] float m_MinValue;
-        [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        // Changing a bound clamps the value again.
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
 
-        // Clamped to minValue..maxValue; a change invokes onValueChanged.
+        // Clamped to 0..1; a change invokes onValueChanged.
         public virtual float value {
             get { return m_Value; }
             set {
-                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                float v = Mathf.Clamp01(value);
                 if (m_Value == v) return;
                 m_Value = v;
                 m_OnValueChanged.Invoke(v);
@@ -78,7 +73,8 @@ namespace UnityEngine.UI {
         }
     }
 
-    public class Dropdown : Selectable {
+    // What Dropdown and TMPro's TMP_Dropdown share (a class of this stand-in only).
+    public abstract class DropdownBase : Selectable {
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] RectTransform m_Template;
@@ -99,8 +95,10 @@ namespace UnityEngine.UI {
         }
     }
 
+    public class Dropdown : DropdownBase { }
+
     public class InputField : Selectable {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { Standard }
 
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
