@@ -20,6 +20,7 @@ namespace UnityEngine {
             Time.Advance(deltaTime);
             Input.Advance();
             behaviours.RemoveAll(b => b.m_Destroyed);
+            StepLayout(false);   // what changed since the last frame, before this frame's scripts
             var frame = behaviours.ToArray();
             foreach (var b in frame) {
                 if (b.Running && !b.m_Started) { b.m_Started = true; Messages.Send(b, "Start"); }
@@ -31,7 +32,7 @@ namespace UnityEngine {
                 foreach (var co in b.m_Coroutines.ToArray()) if (!co.done && co.Ready()) co.MoveNext();
             }
             StepTweens();
-            StepLayout();
+            StepLayout(true);
             var queue = destroyQueue.ToArray();
             destroyQueue.Clear();
             foreach (var o in queue) Object.DestroyImmediate(o);
@@ -50,7 +51,7 @@ namespace UnityEngine {
         }
 
         static partial void StepTweens();
-        static partial void StepLayout();
+        static partial void StepLayout(bool endOfFrame);
         static partial void ResetTweens();
         static partial void ResetUI();
     }
@@ -77,7 +78,7 @@ namespace UnityEngine {
         }
     }
 
-    // The host sets the pointer; Down and Up are the changes seen at the start of a frame.
+    // The host sets the pointer; Down is the change seen at the start of a frame.
     public static class Input {
         static readonly bool[] held = new bool[3], was = new bool[3], now = new bool[3];
 
@@ -87,7 +88,6 @@ namespace UnityEngine {
 
         public static bool GetMouseButton(int button) { return now[button]; }
         public static bool GetMouseButtonDown(int button) { return now[button] && !was[button]; }
-        public static bool GetMouseButtonUp(int button) { return !now[button] && was[button]; }
 
         internal static void Advance() {
             for (int i = 0; i < held.Length; i++) { was[i] = now[i]; now[i] = held[i]; }
