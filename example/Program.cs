@@ -17,6 +17,7 @@ static class Program {
     static void Main() {
         var canvas = Node("Canvas", null, new Vector2(400, 300), new Vector2(800, 600));
         canvas.gameObject.AddComponent<Canvas>();
+        canvas.gameObject.AddComponent<GraphicRaycaster>();
         var events = new GameObject("EventSystem");
         events.AddComponent<EventSystem>();
         events.AddComponent<CustomInputModule>();

@@ -18,7 +18,7 @@ namespace DRABELIA
         public static void DestroyImmediate(Object obj)
         {
             if (!obj) return;
-            GameObject.Destroy(obj);
+            GameObject.DestroyImmediate(obj);
         }
 
         public static T GetComponentInParent<T>(this Component self, bool includeInactive) where T : Component

@@ -58,10 +58,10 @@ namespace DRABELIA
         /// </summary>
         public SerializeAnimationCurve()
         {
-            // The list has to exist before AnimCurve is assigned, because the setter clears it.
+            // The list starts empty and takes the keys of a linear 0→1 curve once.
             m_AnimCurveKeyFrameList = new List<SerKeyFrame>();
-            AnimCurve = AnimationCurve.Linear(0, 0, 1, 1);
-            foreach (Keyframe mTemp in AnimCurve.keys)
+            var linear = AnimationCurve.Linear(0, 0, 1, 1);
+            foreach (Keyframe mTemp in linear.keys)
             {
                 m_AnimCurveKeyFrameList.Add(new SerKeyFrame(mTemp));
             }

@@ -33,6 +33,15 @@ namespace DRABELIA
         public override void FillContent()
         {
             base.FillContent();
+            UnityAction<Vector2> listMoveSound = value =>
+            {
+                string _soundKey = soundKey;
+                if (!string.IsNullOrEmpty(scrollviewMoveSound))
+                {
+                    _soundKey = scrollviewMoveSound;
+                }
+                PlaySoundByName(_soundKey);
+            };
             AddClickAction((GameObject obj) =>
             {
                 string _soundKey = soundKey;
@@ -41,23 +50,21 @@ namespace DRABELIA
                     _soundKey = dropSound;
                 }
                 PlaySoundByName(_soundKey);
+                // The dropdown opened its list on this click, before this handler. The list is a
+                // copy of the template, and a copy keeps no listener added at run time, so each
+                // open list gets it here.
+                foreach (var list in GetComponentsInChildren<ScrollRect>())
+                {
+                    list.onValueChanged.RemoveListener(listMoveSound);
+                    list.onValueChanged.AddListener(listMoveSound);
+                }
             });
-            // The listener is added to the template's ScrollRect, which the dropdown copies when
-            // its list opens.
             if (dropdown.template != null)
             {
                 var comp = dropdown.template.GetComponent<ScrollRect>();
                 if (comp != null)
                 {
-                    comp.onValueChanged.AddListener(value =>
-                    {
-                        string _soundKey = soundKey;
-                        if (!string.IsNullOrEmpty(scrollviewMoveSound))
-                        {
-                            _soundKey = scrollviewMoveSound;
-                        }
-                        PlaySoundByName(_soundKey);
-                    });
+                    comp.onValueChanged.AddListener(listMoveSound);
                 }
             }
             // Fires for a user pick and also when the value property changes the index, so both

@@ -209,6 +209,8 @@ namespace DRABELIA {
             var pCanvas = GetComponentInParent<Canvas>();
             if (pCanvas != null) {
                 _canvas = gameObject.AddComponent<Canvas>();
+                // A Canvas raycasts only its own Graphics, so it needs its own raycaster for clicks.
+                gameObject.GetOrAddComponent<GraphicRaycaster>();
                 _canvas.overrideSorting = true;
                 _canvas.sortingOrder = pCanvas.sortingOrder + orderAdjust;
             }

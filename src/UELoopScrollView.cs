@@ -150,6 +150,8 @@ namespace DRABELIA
             {
                 if (layoutLeftPadding == value) return;
                 layoutGroup.padding.left = value;
+                // A padding changed in place marks no rebuild, so the layout is marked here.
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }
@@ -161,6 +163,7 @@ namespace DRABELIA
             {
                 if (layoutRightPadding == value) return;
                 layoutGroup.padding.right = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }
@@ -172,6 +175,7 @@ namespace DRABELIA
             {
                 if (layoutUpPadding == value) return;
                 layoutGroup.padding.top = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }
@@ -183,6 +187,7 @@ namespace DRABELIA
             {
                 if (layoutDownPadding == value) return;
                 layoutGroup.padding.bottom = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }
@@ -394,11 +399,11 @@ namespace DRABELIA
 
         /// <summary>
         /// Indexes real children, so in loop mode it returns whichever cell currently sits at that
-        /// child slot.
+        /// child slot, and null past the live cells.
         /// </summary>
         public GameObject GetItem(int idx)
         {
-            if (idx < 0 || idx >= itemCount) return null;
+            if (idx < 0 || idx >= layoutGroup.transform.childCount) return null;
             return layoutGroup.transform.GetChild(idx).gameObject;
         }
 

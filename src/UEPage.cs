@@ -38,6 +38,8 @@ namespace DRABELIA
         public void SetCanvasOrder(int order)
         {
             _canvas = gameObject.GetOrAddComponent<Canvas>();
+            // A Canvas raycasts only its own Graphics, so it needs its own raycaster for clicks.
+            gameObject.GetOrAddComponent<UnityEngine.UI.GraphicRaycaster>();
             _canvas.overrideSorting = true;
             _canvas.sortingOrder = order;
         }
@@ -49,6 +51,7 @@ namespace DRABELIA
         public int GetCanvasOrder()
         {
             _canvas = gameObject.GetOrAddComponent<Canvas>();
+            gameObject.GetOrAddComponent<UnityEngine.UI.GraphicRaycaster>();
             if (_canvas.overrideSorting)
             {
                 return _canvas.sortingOrder;

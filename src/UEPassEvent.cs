@@ -20,12 +20,17 @@ namespace DRABELIA
         }
 
         /// <summary>
-        /// A click is passed on both as submit and as click to the object below.
+        /// A click is passed on as a click, and as a submit to a handler that takes no click (a
+        /// Button takes both and would answer twice), to the object below.
         /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
             //执行穿透点击
-            PassEvent(eventData, ExecuteEvents.submitHandler);
+            PassEvent<ISubmitHandler>(eventData, (handler, data) =>
+            {
+                if (!(handler is IPointerClickHandler))
+                    handler.OnSubmit(data);
+            });
             PassEvent(eventData, ExecuteEvents.pointerClickHandler);
 
         }

@@ -172,6 +172,8 @@ namespace DRABELIA
                 if (layoutLeftPadding == value)
                     return;
                 layoutGroup.padding.left = value;
+                // A padding changed in place marks no rebuild, so the layout is marked here.
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }
@@ -184,6 +186,7 @@ namespace DRABELIA
                 if (layoutRightPadding == value)
                     return;
                 layoutGroup.padding.right = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }
@@ -196,6 +199,7 @@ namespace DRABELIA
                 if (layoutUpPadding == value)
                     return;
                 layoutGroup.padding.top = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }
@@ -208,6 +212,7 @@ namespace DRABELIA
                 if (layoutDownPadding == value)
                     return;
                 layoutGroup.padding.bottom = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
                 AutoSetCellSize();
             }
         }

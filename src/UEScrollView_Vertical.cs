@@ -125,6 +125,8 @@ namespace DRABELIA
             {
                 if (layoutLeftPadding == value) return;
                 layoutGroup.padding.left = value;
+                // A padding changed in place marks no rebuild, so the layout is marked here.
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
             }
         }
 
@@ -136,6 +138,7 @@ namespace DRABELIA
             {
                 if (layoutRightPadding == value) return;
                 layoutGroup.padding.right = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
             }
         }
 
@@ -147,6 +150,7 @@ namespace DRABELIA
             {
                 if (layoutUpPadding == value) return;
                 layoutGroup.padding.top = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
             }
         }
 
@@ -158,6 +162,7 @@ namespace DRABELIA
             {
                 if (layoutDownPadding == value) return;
                 layoutGroup.padding.bottom = value;
+                LayoutRebuilder.MarkLayoutForRebuild((RectTransform)layoutGroup.transform);
             }
         }
 

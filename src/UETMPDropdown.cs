@@ -32,6 +32,15 @@ namespace DRABELIA
         public override void FillContent()
         {
             base.FillContent();
+            UnityAction<Vector2> listMoveSound = value =>
+            {
+                string _soundKey = soundKey;
+                if (!string.IsNullOrEmpty(scrollviewMoveSound))
+                {
+                    _soundKey = scrollviewMoveSound;
+                }
+                PlaySoundByName(_soundKey);
+            };
             AddClickAction((GameObject obj) =>
             {
                 string _soundKey = soundKey;
@@ -40,23 +49,21 @@ namespace DRABELIA
                     _soundKey = dropSound;
                 }
                 PlaySoundByName(_soundKey);
+                // The dropdown opened its list on this click, before this handler. The list is a
+                // copy of the template, and a copy keeps no listener added at run time, so each
+                // open list gets it here.
+                foreach (var list in GetComponentsInChildren<ScrollRect>())
+                {
+                    list.onValueChanged.RemoveListener(listMoveSound);
+                    list.onValueChanged.AddListener(listMoveSound);
+                }
             });
-            // The listener is added to the template's ScrollRect, which the dropdown copies when
-            // it opens its list.
             if (dropdown.template != null)
             {
                 var comp = dropdown.template.GetComponent<ScrollRect>();
                 if (comp != null)
                 {
-                    comp.onValueChanged.AddListener(value =>
-                    {
-                        string _soundKey = soundKey;
-                        if (!string.IsNullOrEmpty(scrollviewMoveSound))
-                        {
-                            _soundKey = scrollviewMoveSound;
-                        }
-                        PlaySoundByName(_soundKey);
-                    });
+                    comp.onValueChanged.AddListener(listMoveSound);
                 }
             }
             // Also fires when the value property is set and the index actually changes, so a

@@ -158,6 +158,13 @@ namespace DRABELIA
             return m_TMP_GrayMat;
         }
 
+        protected override void OnDestroy()
+        {
+            // The grey material is this label's own copy, so it goes with the label.
+            Misc.Destroy(m_TMP_GrayMat);
+            base.OnDestroy();
+        }
+
 
         private float originalA = -1;
 

@@ -69,10 +69,10 @@ namespace DRABELIA
 				_currentIndx = value;
 				if (_currentIndx >= count)
 					_currentIndx = count - 1;
-				// Below zero means no tab only when allowSwitchOff is set; otherwise the first tab
-				// is used.
+				// Below zero means no tab when allowSwitchOff is set or there is no tab; otherwise
+				// the first tab is used.
 				if (_currentIndx < 0)
-					_currentIndx = allowSwitchOff ? -1 : 0;
+					_currentIndx = allowSwitchOff || count == 0 ? -1 : 0;
 				if (_currentIndx >= 0)
 				{
 					SetSelect(buttons[_currentIndx], true);

@@ -46,7 +46,8 @@ namespace DRABELIA
                 if (tw.onFinished[i] != null && tw.onFinished[i].target is UETweener)
                 {
                     UETweener tweener = tw.onFinished[i].target as UETweener;
-                    if (tweener != null)
+                    // A tweener already listed is not followed again, so a looping chain ends.
+                    if (tweener != null && !lstCheckTweeners.Contains(tweener))
                     {
                         lstCheckTweeners.Add(tweener);
                         tweener.mEnded = false;

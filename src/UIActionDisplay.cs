@@ -22,7 +22,7 @@ namespace DRABELIA
 		{
 			base.DoAction(param, call);
 			// Captured before SetActive so Revert restores the state from before this action ran.
-			oriIsShow = actionGo.activeInHierarchy;
+			oriIsShow = actionGo.activeSelf;
 			actionGo.SetActive(isShow);
 			EndAction();
 		}

@@ -20,7 +20,7 @@ namespace DRABELIA
 		public override void DoAction(object param, Action call)
 		{
 			base.DoAction(param, call);
-			oriActive = actionGo.activeInHierarchy;
+			oriActive = actionGo.activeSelf;
 			// Activation comes first, since a particle system on an inactive object does not play.
 			actionGo.SetActive(value: true);
 			if (actionGo.HasComponent<ParticleSystem>(out ParticleSystem component))

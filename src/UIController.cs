@@ -120,11 +120,13 @@ namespace DRABELIA
         /// </summary>
         public void EndImmediately()
         {
-            // The timer is cancelled before the actions run, so they do not run a second time when
-            // it fires.
+            // Only a tab still in its delay runs its actions now; the timer is cancelled first, so
+            // they do not run a second time when it fires. Actions already running are left to end.
             if(!string.IsNullOrEmpty(delayKey))
+            {
                 UETimerManager.Instance.CancelDelayInvoke(delayKey);
-            CallAllAction(true);
+                CallAllAction(true);
+            }
         }
         public void Close()
         {
@@ -205,6 +207,9 @@ namespace DRABELIA
                 var uiCtrldata = data.controllerData[i];
                 //添加并获取的controller
                 var ctrl = AddController(uiCtrldata.ctrlName, uiCtrldata.autoPlayType);
+                // A controller without a name is not added, so its tabs are skipped.
+                if (ctrl == null)
+                    continue;
                 for (int j = 0; j < uiCtrldata.controllerTabData.Count; j++)
                 {
                     var uiCtrlTabData = uiCtrldata.controllerTabData[j];

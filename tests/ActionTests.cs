@@ -55,6 +55,17 @@ namespace UE.Tests {
             Assert.Equal("ding", sounds);
         }
 
+        /// <summary>Revert gives a target back its own active flag, though its parent was hidden.</summary>
+        [Fact]
+        public void RevertKeepsTheTargetsOwnActiveFlag() {
+            Build(AutoPlayTimingType.None);
+            controller.gameObject.SetActive(false);
+            controller.Play(0);
+            controller.gameObject.SetActive(true);
+            controller.Revert();
+            Assert.True(panel.gameObject.activeSelf);
+        }
+
         [Fact]
         public void SetParamChangesWhatTheActionDoes() {
             CatchSounds();

@@ -6,7 +6,8 @@ using Xunit;
 namespace UE.Tests {
     public class AuthoringTests : TimelineScene {
         /// <summary>
-        /// c1 is added by auto name; its tab1 (show Panel) is moved above tab0 (hide Panel).
+        /// c1 is added by auto name; its tab1 (show Panel) is moved above tab0 (hide Panel). c0,
+        /// its name cleared, is skipped.
         /// </summary>
         [Fact]
         public void AuthoredControllerPlaysTabsInTheirNewOrder() {
@@ -17,6 +18,7 @@ namespace UE.Tests {
             c1.AddControllerTabData("");
             c1.controllerTabData[1].uiActionData[0] = new UIActionData { actionType = UIActionType.Display, gameObjectPath = "Panel", isShow = true };
             c1.MoveTabUp(1);
+            data.controllerData[0].ctrlName = "";
             var controller = Host(data, "Panel");
             var panel = controller.transform.Find("Panel");
             controller.Play("c1");
@@ -60,6 +62,7 @@ namespace UE.Tests {
         public void SerializedCurveKeepsItsKeys() {
             var curve = new AnimationCurve(new Keyframe(0, 0, 0, 4), new Keyframe(0.3f, 1, -1, 2), new Keyframe(1, 0.5f, 0, 0));
             var ser = new SerializeAnimationCurve();
+            Assert.Equal(2, ser.AnimCurve.keys.Length);
             ser.AnimCurve = curve;
             var back = ser.AnimCurve;
             Assert.Equal(3, back.keys.Length);

@@ -110,7 +110,9 @@ namespace UE.Tests {
             none.gameObject.SetActive(false);
             none.count = 3;
             Assert.Equal(0, none.count);
+            none.gameObject.SetActive(true);
             Step();
+            Assert.Equal(-1, none.currentIndex);
             tabs.currentIndex = 9;
             Assert.Equal(2, tabs.currentIndex);
             Assert.Equal("001", Shown(tabs.panels));

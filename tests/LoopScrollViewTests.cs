@@ -30,6 +30,7 @@ namespace UE.Tests {
             Step();
             view.RefillCells();
             Assert.Equal(new[] { 0, 1, 2, 3 }, calls);
+            Assert.Null(view.GetItem(10));
             view.MoveToIndex(50);
             Step(41);
             Assert.Equal(Enumerable.Range(0, 54), calls);

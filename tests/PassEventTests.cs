@@ -22,6 +22,7 @@ namespace UE.Tests {
             button.AddPointerDownAction((GameObject go) => seen.Add("down " + go.name));
             button.AddPointerUpAction(() => seen.Add("up"));
             button.AddClickAction(() => seen.Add("click"));
+            b.GetComponent<Button>().onClick.AddListener(() => seen.Add("onClick"));
             var top = UI("Top", canvas, 20, 20);
             top.gameObject.AddComponent<Image>();
             pass = top.gameObject.AddComponent<UEPassEvent>();
@@ -32,7 +33,7 @@ namespace UE.Tests {
         public void ClickOnOverlapReachesTheButtonOnly() {
             Build();
             Click(new Vector2(420, 320));
-            Assert.Equal("down Button up click", string.Join(" ", seen));
+            Assert.Equal("down Button up onClick click", string.Join(" ", seen));
         }
 
         [Fact]
@@ -40,7 +41,7 @@ namespace UE.Tests {
             Build();
             pass.passAll = true;
             Click(new Vector2(420, 320));
-            Assert.Equal("down Button up click panel", string.Join(" ", seen));
+            Assert.Equal("down Button up onClick click panel", string.Join(" ", seen));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using DRABELIA;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is one static scene, so tests run one at a time.
@@ -32,13 +33,14 @@ namespace UE.Tests {
         }
 
         /// <summary>
-        /// A root Canvas of 800 x 600 whose lower left corner is at the screen's origin.
+        /// A root Canvas of 800 x 600, with its raycaster, whose lower left corner is at the screen's origin.
         /// </summary>
         protected static RectTransform Canvas(int sortingOrder = 0) {
             var rt = new GameObject("Canvas").AddComponent<RectTransform>();
             rt.sizeDelta = new Vector2(800, 600);
             rt.anchoredPosition = new Vector2(400, 300);
             rt.gameObject.AddComponent<Canvas>().sortingOrder = sortingOrder;
+            rt.gameObject.AddComponent<GraphicRaycaster>();
             return rt;
         }
 

@@ -36,9 +36,14 @@ namespace UE.Tests {
             Assert.True(loose.GetComponent<Canvas>() == null);
         }
 
+        /// <summary>The page's own Canvas still takes clicks.</summary>
         [Fact]
         public void APageKeepsOneCanvasAtItsOrder() {
+            Events<CustomInputModule>();
             var page = UI("Page", Canvas(10)).gameObject.AddComponent<UEPage>();
+            page.gameObject.AddComponent<Image>();
+            int clicks = 0;
+            page.AddClickAction(() => clicks++);
             Step();
             Assert.Equal(10, page.GetCanvasOrder());
             Assert.Equal(0, UI("Loose", null).gameObject.AddComponent<UEPage>().GetCanvasOrder());
@@ -46,6 +51,8 @@ namespace UE.Tests {
             page.SetCanvasOrder(30);
             Assert.Equal(30, page.GetCanvasOrder());
             Assert.True(Assert.Single(page.GetComponents<Canvas>()).overrideSorting);
+            Click(new Vector2(400, 300));
+            Assert.Equal(1, clicks);
         }
     }
 }

@@ -142,12 +142,14 @@ namespace UE.Tests {
         }
 
         /// <summary>
-        /// EndImmediately in the frame the tab opens (its timer still queued) or later in its delay.
+        /// EndImmediately in the frame the tab opens (its timer still queued), later in its delay, or
+        /// while its actions run.
         /// </summary>
         [Theory]
         [InlineData(1)]
         [InlineData(2)]
-        public void EndImmediatelyInTheDelayRunsTheTabOnce(int frames) {
+        [InlineData(6)]
+        public void EndImmediatelyRunsTheTabOnce(int frames) {
             CatchSounds();
             Build(AutoPlayTimingType.Start);
             Step(frames);

@@ -99,7 +99,7 @@ namespace UE.Tests {
         }
 
         /// <summary>
-        /// A's onFinished starts C; the callback waits for A, B and C.
+        /// A's onFinished starts C; the callback waits for A, B and C. C then starting A lists each once.
         /// </summary>
         [Fact]
         public void GroupCallsBackOnceAfterTheChain() {
@@ -128,6 +128,9 @@ namespace UE.Tests {
             Assert.Equal(1, calls);
             Step();
             Assert.Equal(2, calls);
+            c.onFinished.Add(new EventDelegate { target = a, methodName = "ResetPlay" });
+            group.PlayAll();
+            Assert.Equal(3, group.lstCheckTweeners.Count);
             group.SearchTweeners();
             Assert.Equal(new UETweener[] { a, b, c }, group.tweeners);
         }

@@ -67,7 +67,7 @@ namespace UE.Tests {
             Assert.Equal((0.5f, 1), (got, calls));
         }
 
-        /// <summary>A click, a pick and a move of the template's list, each with its own sound or soundKey.</summary>
+        /// <summary>A click that opens the list, a pick and a move of the open list, each with its own sound or soundKey.</summary>
         [Theory]
         [InlineData(false, true)]
         [InlineData(true, true)]
@@ -81,6 +81,7 @@ namespace UE.Tests {
             var template = UI("Template", go.transform);
             var content = UI("Content", template);
             template.gameObject.AddComponent<ScrollRect>().content = content;
+            template.gameObject.SetActive(false);
             dynamic dropdown;
             if (tmp) {
                 go.AddComponent<TMP_Dropdown>().template = template;
@@ -98,7 +99,7 @@ namespace UE.Tests {
             Step();
             Click(new Vector2(400, 300));
             dropdown.value = 2;
-            content.anchoredPosition = new Vector2(0, 10);
+            ((RectTransform)go.transform.Find("Dropdown List/Content")).anchoredPosition = new Vector2(0, 10);
             Step();
             Assert.Equal(own ? "drop,pick,scroll" : "k,k,k", sounds);
         }

@@ -35,8 +35,8 @@ namespace UnityEngine.EventSystems {
             }
         }
 
-        // Every active, enabled Graphic with raycastTarget whose screen rect (less its raycastPadding) holds the
-        // position, nearest first: higher canvas sortingOrder first, then later in drawing order first.
+        // Every active, enabled Graphic with raycastTarget, under a Canvas that raycasts, whose screen rect (less
+        // its raycastPadding) holds the position, nearest first: higher canvas sortingOrder first, then later in drawing order first.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) {
             raycastResults.Clear();
             var hits = new List<(int order, int draw, Graphic graphic)>();
@@ -53,10 +53,22 @@ namespace UnityEngine.EventSystems {
             foreach (var c in go.m_Components) {
                 if (!(c is Graphic g) || c.m_Destroyed) continue;
                 int index = draw++;
-                if (!g.isActiveAndEnabled || !g.raycastTarget || !(t is RectTransform rt)) continue;
+                if (!g.isActiveAndEnabled || !g.raycastTarget || !Raycasts(t) || !(t is RectTransform rt)) continue;
                 if (ScreenSpace.Of(rt, g.raycastPadding).Contains(position)) hits.Add((SortingOrder(t), index, g));
             }
             foreach (var child in t.m_Children.ToArray()) Collect(child, position, hits, ref draw);
+        }
+
+        // Each Canvas raycasts only its own Graphics, those it is the nearest enabled Canvas of, and only through
+        // an enabled GraphicRaycaster on it.
+        static bool Raycasts(Transform t) {
+            for (; t != null; t = t.m_Parent) {
+                var canvas = t.gameObject.GetComponent<Canvas>();
+                if (canvas == null || !canvas.enabled) continue;
+                var raycaster = t.gameObject.GetComponent<GraphicRaycaster>();
+                return raycaster != null && raycaster.enabled;
+            }
+            return false;
         }
 
         // The sortingOrder of the nearest Canvas that overrides sorting or is a root; 0 without one.

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI graphics (UnityEngine.UI): Graphic, MaskableGraphic, Image, RawImage and Text
-// hold their state; nothing is drawn.
+// hold their state; nothing is drawn. GraphicRaycaster marks a Canvas whose Graphics raycasts reach.
 using System.Text.RegularExpressions;
 using UnityEngine.EventSystems;
 
@@ -33,6 +33,10 @@ namespace UnityEngine.UI {
     }
 
     public abstract class MaskableGraphic : Graphic { }
+
+    // EventSystem.RaycastAll hits a Graphic only when its nearest enabled Canvas has an enabled one.
+    [RequireComponent(typeof(Canvas))]
+    public class GraphicRaycaster : UIBehaviour { }
 
     public class Image : MaskableGraphic { }
 

@@ -73,13 +73,22 @@ namespace UnityEngine.UI {
         }
     }
 
-    // What Dropdown and TMPro's TMP_Dropdown share (a class of this stand-in only).
-    public abstract class DropdownBase : Selectable {
+    // What Dropdown and TMPro's TMP_Dropdown share (a class of this stand-in only). A click opens the list once:
+    // a shown copy of the template beside it, named "Dropdown List", with no options in it.
+    public abstract class DropdownBase : Selectable, IPointerClickHandler {
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] RectTransform m_Template;
         [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
+        GameObject m_List;
+
+        public virtual void OnPointerClick(PointerEventData eventData) {
+            if (!Usable || m_Template == null || m_List != null) return;
+            m_List = Instantiate(m_Template.gameObject, m_Template.parent);
+            m_List.name = "Dropdown List";
+            m_List.SetActive(true);
+        }
 
         public RectTransform template { get { return m_Template; } set { m_Template = value; } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
