@@ -36,7 +36,8 @@ namespace UnityEngine.EventSystems {
         }
 
         // Every active, enabled Graphic with raycastTarget, under a Canvas that raycasts, whose screen rect (less
-        // its raycastPadding) holds the position, nearest first: higher canvas sortingOrder first, then later in drawing order first.
+        // its raycastPadding) holds the position, nearest first: higher canvas sortingOrder first, then later in
+        // drawing order first.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) {
             raycastResults.Clear();
             var hits = new List<(int order, int draw, Graphic graphic)>();

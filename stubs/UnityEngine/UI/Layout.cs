@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
-    [RequireComponent(typeof(RectTransform))]
     // The layout pass runs every frame here, so a layout marked for rebuild has nothing more to do.
     public static class LayoutRebuilder {
         public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
 
