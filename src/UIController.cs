@@ -1,399 +1,175 @@
-using System.Collections.Generic;
-using System.Linq;
-using DRABELIA;
-using UnityEngine;
 using System;
-using DG.Tweening;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace DRABELIA
 {
-    /// <summary>
-    /// A step of a controller; it runs all its actions at once and closes when each has reported
-    /// done.
-    /// </summary>
-    public class ControllerTab
+    public class UIController
     {
-        public string name;
-        public float delayTime;
-        public bool ignore;
+        public string ctrlName;//控制器名称
+        public List<ControllerTab> ctrlTabList = new List<ControllerTab>();//控制的状态列表
+        public AutoPlayTimingType autoPlayType = AutoPlayTimingType.None;//自动播放的时机
 
-        public List<UIAction> openActions = new List<UIAction>();
-        Action doneCall = null;
-        /// <summary>
-        /// Counts completions since the last Close or Reset.
-        /// </summary>
-        private int doneCount;
-        private string delayKey;
 
-        public ControllerTab(string name, float delayTime)
-        {
-            this.name = name;
-            this.delayTime = delayTime;
-        }
-
-        public void AddAction(UIAction action)
-        {
-            if (action == null)
-                return;
-
-            openActions.Add(action);
-        }
-        /// <summary>
-        /// 获取定义在编辑区的动作
-        /// </summary>
-        public UIAction GetUIAction(int index)
-        {
-            if (index >= 0 && index < openActions.Count)
-                return openActions[index];
-            return null;
-        }
-        /// <summary>
-        /// 执行动作
-        /// </summary>
-        public void Open(Action call)
-        {
-            doneCall = call;
-            // An ignored tab completes right away without running any action.
-            if (ignore)
-            {
-                Close();
-                return;
-            }
-
-            if (delayTime > 0f)
-            {
-                // A unique key lets EndImmediately cancel this pending timer.
-                delayKey = Guid.NewGuid().ToString();
-                UETimerManager.Instance.DelayInvoke(delayKey,delayTime, CallAllAction);
-            }
-            else
-                CallAllAction();
-        }
-
-        void CallAllAction()
-        {
-            // Cleared first so EndImmediately does not cancel a timer that has already fired.
-            delayKey = string.Empty;
-            if (openActions != null && openActions.Count > 0)
-            {
-                for (int i = 0; i < openActions.Count; i++)
-                    openActions[i].DoAction(CheckActionDone);
-            }
-            else
-            {
-                CheckActionDone();
-            }
-        }
-        /// <summary>
-        /// The flag is unused; this does the same as the overload without it.
-        /// </summary>
-        void CallAllAction(bool doneImmediately)
-        {
-            delayKey = string.Empty;
-            if (openActions != null && openActions.Count > 0)
-            {
-                for (int i = 0; i < openActions.Count; i++)
-                    openActions[i].DoAction(CheckActionDone);
-            }
-            else
-            {
-                CheckActionDone();
-            }
-        }
-
-        /// <summary>
-        /// Closes once the count reaches the number of actions; an empty list closes on the first
-        /// call.
-        /// </summary>
-        public void CheckActionDone()
-        {
-            doneCount++;
-            // Uses >=, so a callback arriving after Close starts a new count and can close the tab
-            // again.
-            if (doneCount >= openActions.Count)
-            {
-                Close();
-            }
-        }
-        /// <summary>
-        /// 立即执行所有动作
-        /// </summary>
-        public void EndImmediately()
-        {
-            // Only a tab still in its delay runs its actions now; the timer is cancelled first, so
-            // they do not run a second time when it fires. Actions already running are left to end.
-            if(!string.IsNullOrEmpty(delayKey))
-            {
-                UETimerManager.Instance.CancelDelayInvoke(delayKey);
-                CallAllAction(true);
-            }
-        }
-        public void Close()
-        {
-            // The count resets before doneCall runs, so the callback can reopen this tab.
-            doneCount = 0;
-            if (doneCall != null)
-                doneCall();
-        }
-        public void Reset()
-        {
-            doneCount = 0;
-            for(int i=0;i<openActions.Count;i++)
-            {
-                openActions[i].Reset();
-            }
-        }
-
-        public void Revert()
-        {
-            // An ignored tab ran nothing, so it has nothing to undo.
-            if (ignore)
-                return;
-            for(int i = openActions.Count - 1; i >= 0; i--)
-            {
-                openActions[i].Revert();
-            }
-        }
-    }
-
-    /// <summary>
-    /// UEController
-    /// </summary>
-    [AddComponentMenu("UE/UE Controller")]
-    public class UEController : MonoBehaviour
-    {
-        //存储动效的ScriptableObject资源，唯一资源索引
-        public UEControllerData ueControllerData;
-
-        private List<UIController> controllers = new List<UIController>();
-        public List<UIController> Controllers
+        public int pageCount//状态的数量
         {
             get
             {
-                return controllers;
+                return ctrlTabList.Count;
             }
         }
-        private UIController[] awakePlayCtrl;
-        private UIController[] onEnablePlayCtrl;
-        private UIController[] startPlayCtrl;
-        private void Awake()
+        public int selectedIndex//现在选择的页面
         {
-            // Init runs inside Awake, so OnEnable and Start find the play lists already built.
-            Init();
-            PlayControllers(awakePlayCtrl);
-        }
-        private void OnEnable()
-        {
-            PlayControllers(onEnablePlayCtrl);
-            
-        }
-        private void Start()
-        {
-            PlayControllers(startPlayCtrl);
-        }
-        #region 初始化资源
-        private void Init()
-        {
-            if (ueControllerData == null)
-                return;
-
-            // A copy is made so filling in go on the action data does not change the shared asset.
-            var data = Instantiate(ueControllerData);
-
-            controllers.Clear();
-
-            for (int i = 0; i < data.controllerData.Count; i++)
+            get
             {
-                var uiCtrldata = data.controllerData[i];
-                //添加并获取的controller
-                var ctrl = AddController(uiCtrldata.ctrlName, uiCtrldata.autoPlayType);
-                // A controller without a name is not added, so its tabs are skipped.
-                if (ctrl == null)
-                    continue;
-                for (int j = 0; j < uiCtrldata.controllerTabData.Count; j++)
-                {
-                    var uiCtrlTabData = uiCtrldata.controllerTabData[j];
-                    //添加并获取的Tab
-                    var tab = ctrl.AddTab(uiCtrlTabData.tabName, uiCtrlTabData.delayTime);
-                    tab.ignore = uiCtrlTabData.ignore;
-                    for (int k = 0; k < uiCtrlTabData.uiActionData.Count; k++)
-                    {
-                        var actionData = uiCtrlTabData.uiActionData[k];
-                        if (actionData.go == null)
-                        {
-                            // An empty path gives null; the factory then makes no action for types
-                            // that need a target.
-                            var cpt = string.IsNullOrEmpty(actionData.gameObjectPath) ? null : transform.FindComponent<Transform>(actionData.gameObjectPath);
-                            actionData.go = cpt == null ? null : cpt.gameObject;
-                        }
-                        // A null result is dropped in AddAction, so action indices follow only the
-                        // actions that were created.
-                        tab.AddAction(UIActionFactory.CreateUIAction(actionData));
-                    }
-                }
+                return _selectedIndex;
             }
-            awakePlayCtrl = controllers.Where(a => a.autoPlayType.Equals(AutoPlayTimingType.Awake)).ToArray();
-            onEnablePlayCtrl = controllers.Where(a => a.autoPlayType.Equals(AutoPlayTimingType.OnEnable)).ToArray();
-            startPlayCtrl = controllers.Where(a => a.autoPlayType.Equals(AutoPlayTimingType.Start)).ToArray();
         }
 
-        UIController AddController(string ctrlName, AutoPlayTimingType autoPlayType)
-        {
-            if (string.IsNullOrEmpty(ctrlName))
-                return null;
+        public event Action OnComplete;
 
-            var ctrl = new UIController(ctrlName, autoPlayType);
-            controllers.Add(ctrl);
-            return ctrl;
+
+
+        private ControllerTab currentPage;
+        private int _selectedIndex = -1;
+
+        public UIController(string ctrlName, AutoPlayTimingType autoPlayType)
+        {
+            this.ctrlName = ctrlName;
+            this.autoPlayType = autoPlayType;
         }
-        #endregion
-
-        #region controller相关操作
-
-        public UIController GetController(string ctrlName)
+        //设置当前页面
+        public void SetSelectedIndex(int index)
         {
-            // Throws if a controller has a null ctrlName; returns null when nothing matches.
-            return Controllers.Where(a => a.ctrlName.Equals(ctrlName)).FirstOrDefault();
+
+            // Only the upper bound is checked, so a negative index reaches ChangePage and the list
+            // indexer throws.
+            if (index < pageCount)
+            {
+                _selectedIndex = index;
+                ChangePage(_selectedIndex);
+            }
         }
 
-        public UIController GetController(int index)
+        private void ChangePage(int index)
         {
-            if (index >= 0 && index < controllers.Count)
-                return controllers[index];
+            currentPage = ctrlTabList[index];
+            // PageDone is passed as the callback, so each finished tab moves on to the next one
+            // and the tabs run in order.
+            currentPage.Open(PageDone);
+        }
+        /// <summary>
+        /// 添加Tab页
+        /// </summary>
+        /// <param name="name"></param>
+        /// <param name="delayTime"> 延迟时间，有的状态需要立即切换完成，但是有的状态则是需要延迟环节更衣</param>
+        /// <returns></returns>
+        public ControllerTab AddTab(string name, float delayTime)
+        {
+            ctrlTabList.Add(new ControllerTab(name, delayTime));
+            return ctrlTabList[ctrlTabList.Count - 1];
+        }
+        public ControllerTab GetTab(int index)
+        {
+            if (index >= 0 && index < pageCount)
+            {
+                return ctrlTabList[index];
+            }
             return null;
         }
 
-
-        void PlayControllers(UIController[] ctrls)
+        public void AddComplete(Action action)
         {
-            if (ctrls != null)
+            OnComplete += action;
+        }
+        public void RemoveComplete(Action action)
+        {
+            OnComplete -= action;
+        }
+
+
+        #region 操作函数
+
+
+        //播放Controller动画，从index=0开始
+        public void Play()
+        {
+            SetSelectedIndex(0);
+        }
+        //重新播放动画
+        public void RePlay()
+        {
+            Revert();
+            SetSelectedIndex(0);
+        }
+
+
+
+        /// <summary>
+        /// 当状态控制切换动画完成时的回调
+        /// </summary>
+        private void PageDone()
+        {
+            //播放下一个页面
+            if (selectedIndex < pageCount - 1)
             {
-                for (int i = 0; i < ctrls.Length; i++)
-                {
-                    ctrls[i].Play();
-                }
+                SetSelectedIndex(selectedIndex + 1);
             }
+            else
+            {
+                Debug.Log("所有的控制状态执行完毕");
+                if (OnComplete != null)
+                {
+                    OnComplete();
+                }
+                //结束播放所有动画
+                Reset();
+            }
+
+        }
+        /// <summary>
+        /// 立即结束播放动画
+        /// </summary>
+        public void EndImmediately()
+        {
+            // currentPage is null before Play and after Reset, so this call needs a page to be
+            // running.
+            currentPage.EndImmediately();
+
         }
 
-        public void Play(string ctrlName)
+        public void Reset()
         {
-            var ctrl = GetController(ctrlName);
-            if (ctrl != null)
-                ctrl.Play();
+            currentPage = null;
+            _selectedIndex = -1;
+            for (int i = 0; i < ctrlTabList.Count; i++)
+            {
+                ctrlTabList[i].Reset();
+            }
+
         }
-        public void Play(int index)
-        {
-            var ctrl = GetController(index);
-            if (ctrl != null)
-                ctrl.Play();
-        }
-        public void PlayAll()
-        {
-            for (int i = 0; i < controllers.Count; i++) { controllers[i].Play(); }
-        }
-        public void RePlay(string ctrlName)
-        {
-            var ctrl = GetController(ctrlName);
-            if (ctrl != null)
-                ctrl.RePlay();
-        }
-        public void RePlay(int index)
-        {
-            var ctrl = GetController(index);
-            if (ctrl != null)
-                ctrl.RePlay();
-        }
-        public void RePlayAll()
-        {
-            for (int i = 0; i < controllers.Count; i++) { controllers[i].RePlay(); }
-        }
+        /// <summary>
+        /// 撤销动作
+        /// </summary>
         public void Revert()
         {
-            // Revert is refused while any controller has selectedIndex other than -1.
-            if (isPlaying())
+            // Revert does not clear currentPage, unlike Reset.
+            _selectedIndex = -1;
+            for (int i = ctrlTabList.Count - 1; i >= 0; i--)
             {
-                Debug.LogError("UEController正在播放中，不可Revert!");
+                ctrlTabList[i].Revert();
             }
-            else
-            {
-                for (int i = 0; i < controllers.Count; i++)
-                {
-                    controllers[i].Revert();
-                }
-            }
-        }
-        public bool isPlaying()
-        {
-            for (int i = 0; i < controllers.Count; i++)
-            {
-                if (!controllers[i].selectedIndex.Equals(-1))
-                    return true;
-            }
-            return false;
-        }
-        /// <summary>
-        /// Routes every PlayAudio action's sound through the given function.
-        /// </summary>
-        public void SetPlayAudioFanc(Action<string> fanction)
-        {
-            for (int i = 0; i < controllers.Count; i++)
-            {
-                for (int j = 0; j < controllers[i].ctrlTabList.Count; j++)
-                {
-                    for (int k = 0; k < controllers[i].ctrlTabList[j].openActions.Count; k++)
-                    {
-                        UIAction group = controllers[i].ctrlTabList[j].openActions[k];
-                        if (group is UIActionPlayAudio)
-                        {
-                            (group as UIActionPlayAudio).SetPlayAudio(fanction);
-                        }
-                    }
-                }
-            }
+
         }
         #endregion
 
-        #region action相关操作
-        /// <summary>
-        /// 设置动作参数
-        /// </summary>
-        public void SetCtrlActionParam(string ctrlName, int tabIndex, int actionIndex, object param)
-        {
-            var action = GetUIAction(ctrlName, tabIndex, actionIndex);
-            if (action != null)
-                action.SetParam(param);
-        }
 
-        /// <summary>
-        /// Logs an error at the first level that fails and returns null.
-        /// </summary>
-        public UIAction GetUIAction(string ctrlName, int tabIndex, int actionIndex)
-        {
-            var controller = GetController(ctrlName);
 
-            if (controller != null)
-            {
-                var tab = controller.GetTab(tabIndex);
-                if (tab != null)
-                {
-                    var action = tab.GetUIAction(actionIndex);
-                    if (action != null)
-                        return action;
-                    else
-                        Debug.LogErrorFormat("Get UIAction failed,actionIndex={0}", actionIndex);
-                }
-                else
-                {
-                    Debug.LogErrorFormat("Get ControllerTab failed,tabIndex={0}", tabIndex);
-                }
-            }
-            else
-            {
-                Debug.LogErrorFormat("Get UEController failed,ctrlName={0}", ctrlName);
-            }
 
-            return null;
-        }
-        #endregion
+
+
+
+
     }
+
 }
