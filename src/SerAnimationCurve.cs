@@ -46,9 +46,9 @@ namespace DRABELIA
             set
             {
                 m_AnimCurveKeyFrameList.Clear();
-                foreach (Keyframe mTemp in value.keys)
+                foreach (Keyframe key in value.keys)
                 {
-                    m_AnimCurveKeyFrameList.Add(new SerKeyFrame(mTemp));
+                    m_AnimCurveKeyFrameList.Add(new SerKeyFrame(key));
                 }
             }
         }
@@ -61,9 +61,9 @@ namespace DRABELIA
             // The list starts empty and takes the keys of a linear 0→1 curve once.
             m_AnimCurveKeyFrameList = new List<SerKeyFrame>();
             var linear = AnimationCurve.Linear(0, 0, 1, 1);
-            foreach (Keyframe mTemp in linear.keys)
+            foreach (Keyframe key in linear.keys)
             {
-                m_AnimCurveKeyFrameList.Add(new SerKeyFrame(mTemp));
+                m_AnimCurveKeyFrameList.Add(new SerKeyFrame(key));
             }
         }
     }
@@ -130,9 +130,8 @@ namespace DRABELIA
 #pragma warning disable CS0612 // 类型或成员已过时
             // Only time, value, tangents and weights go back into the key. The stored weighted and
             // tangent modes are not passed here.
-            Keyframe k = new Keyframe(m_Time, m_Value, m_InTangent, m_OutTangent, m_InWeight, m_OutWeight);
+            return new Keyframe(m_Time, m_Value, m_InTangent, m_OutTangent, m_InWeight, m_OutWeight);
 #pragma warning restore CS0612 // 类型或成员已过时
-            return k;
         }
     }
 }

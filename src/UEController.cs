@@ -342,10 +342,10 @@ namespace DRABELIA
                 {
                     for (int k = 0; k < controllers[i].ctrlTabList[j].openActions.Count; k++)
                     {
-                        UIAction group = controllers[i].ctrlTabList[j].openActions[k];
-                        if (group is UIActionPlayAudio)
+                        UIAction action = controllers[i].ctrlTabList[j].openActions[k];
+                        if (action is UIActionPlayAudio)
                         {
-                            (group as UIActionPlayAudio).SetPlayAudio(fanction);
+                            (action as UIActionPlayAudio).SetPlayAudio(fanction);
                         }
                     }
                 }

@@ -50,10 +50,9 @@ namespace DRABELIA
             {
                 // Negative values are ignored. Growing appends copies named "item" plus their
                 // index, and shrinking destroys trailing children.
-                var totalCount = itemCount;
-                    if (totalCount != value && value >= 0)
+                var originCount = itemCount;
+                    if (originCount != value && value >= 0)
                     {
-                        var originCount = totalCount;
                         for (var i = originCount; i < value; i++)
                         {
                             GameObject go = null;
@@ -444,13 +443,13 @@ namespace DRABELIA
                         // offset is clamped so the last screenful still fills. For example, 20
                         // items with 4 visible cap the offset at 16. No clamp is applied when
                         // there are fewer items than a screen.
-                        count = Mathf.CeilToInt(viewport.GetComponent<RectTransform>().GetUISize().x /
+                        count = Mathf.CeilToInt(viewport.GetUISize().x /
                                                  GetComponent<LoopScrollRect>().Cell.GetComponent<RectTransform>()
                                                      .GetUISize().x);
                     }
                     else
                     {
-                        count = Mathf.CeilToInt(viewport.GetComponent<RectTransform>().GetUISize().y /
+                        count = Mathf.CeilToInt(viewport.GetUISize().y /
                                                  GetComponent<LoopScrollRect>().Cell.GetComponent<RectTransform>()
                                                      .GetUISize().y);
                     }

@@ -20,7 +20,7 @@ namespace DRABELIA
 
         
         private Button btn = null;
-        private Vector4 initPos = Vector4.zero;
+        private Vector4 initPadding = Vector4.zero;
         private Vector4 newPadding = Vector4.zero;
 
         private bool bSet = false;
@@ -76,16 +76,15 @@ namespace DRABELIA
                         // presses never capture the enlarged padding.
                         if(!bSet)
                         {
-                            initPos = btn.targetGraphic.raycastPadding;
+                            initPadding = btn.targetGraphic.raycastPadding;
                             bSet = true;
                         }
                         
                         var size = btn.targetGraphic.GetComponent<RectTransform>().GetUISize();
-                        // pp = 1/s − 1, so pressed.x and pressed.y must be non-zero. Example: s =
-                        // 0.9 gives pp ≈ 0.111.
-                        var pp = (1 - pressed.x) / pressed.x;
-                        var pp1 = (1 - pressed.y) / pressed.y;
-                        var pp2 = (1 - pressed.z) / pressed.z;
+                        // growX = 1/s − 1, so pressed.x and pressed.y must be non-zero. Example: s =
+                        // 0.9 gives growX ≈ 0.111.
+                        var growX = (1 - pressed.x) / pressed.x;
+                        var growY = (1 - pressed.y) / pressed.y;
 
 
 
@@ -93,8 +92,8 @@ namespace DRABELIA
                         // hit area so it keeps its unscaled on-screen size: width 100 at 0.9 gets
                         // −5.56 per side, which is 111.1 locally and 100 on screen. The original
                         // padding is also scaled by 1/s.
-                        Vector4 newPosValue = new Vector4((-1f) * size.x / 2f * pp, (-1f) * size.y / 2f * pp1, (-1f) * size.x / 2f * pp, (-1f) * size.y / 2f * pp1);
-                        newPadding = newPosValue + new Vector4(initPos.x * (1 + pp), initPos.y * (1 + pp1), initPos.z * (1 + pp), initPos.w * (1 + pp1));
+                        Vector4 enlargePadding = new Vector4((-1f) * size.x / 2f * growX, (-1f) * size.y / 2f * growY, (-1f) * size.x / 2f * growX, (-1f) * size.y / 2f * growY);
+                        newPadding = enlargePadding + new Vector4(initPadding.x * (1 + growX), initPadding.y * (1 + growY), initPadding.z * (1 + growX), initPadding.w * (1 + growY));
                        
                     }
                     if (!mStarted) Start();
@@ -127,7 +126,7 @@ namespace DRABELIA
                     tweenTarget.DOScale(mScale, duration).onComplete = delegate {
                         if(btn != null && bSet)
                         {
-                            btn.targetGraphic.raycastPadding = initPos;
+                            btn.targetGraphic.raycastPadding = initPadding;
                         }
                     };
                 }
@@ -149,7 +148,7 @@ namespace DRABELIA
                 tweenTarget.localScale = hover;
                 if (btn != null && bSet)
                 {
-                    btn.targetGraphic.raycastPadding = initPos;
+                    btn.targetGraphic.raycastPadding = initPadding;
                 }
             }
         }

@@ -39,7 +39,7 @@ namespace DRABELIA
                         // scale reset to one, so a scaled parent does not shrink it.
                         GameObject go = null;
                         if (listItem != null)
-                            go = (GameObject)Instantiate(listItem, layoutGroup.transform);
+                            go = Instantiate(listItem, layoutGroup.transform);
                         else
                         {
                             go = new GameObject();
@@ -88,7 +88,6 @@ namespace DRABELIA
             // anchoredPosition is read.
             yield return null;
             var content = scrollRect.content;
-            var content_rect = content.GetComponent<RectTransform>();
             var itemRect = content.GetChild(index).GetComponent<RectTransform>();
             // Only a view that scrolls on exactly one axis is moved; with both or neither axis
             // enabled, nothing happens.
@@ -99,12 +98,12 @@ namespace DRABELIA
                     // Example: an item at x = 300 with width 100 gives a content x of -300 + 50 =
                     // -250.
                     float itemXPosition = -itemRect.anchoredPosition.x + itemRect.sizeDelta.x / 2;
-                    content_rect.anchoredPosition = new Vector2(itemXPosition, content_rect.anchoredPosition.y);
+                    content.anchoredPosition = new Vector2(itemXPosition, content.anchoredPosition.y);
                 }
                 else
                 {
 	                float itemYPosition = -itemRect.anchoredPosition.y - itemRect.sizeDelta.y / 2;
-	                content_rect.anchoredPosition = new Vector2(content_rect.anchoredPosition.x, itemYPosition);
+	                content.anchoredPosition = new Vector2(content.anchoredPosition.x, itemYPosition);
                 }
             }
         }
@@ -285,15 +284,15 @@ namespace DRABELIA
                 RectTransform content = layoutGroup.transform as RectTransform;
                 content.anchorMin = content.anchorMin.SetX(0);
                 content.anchorMax = content.anchorMax.SetX(0);
-                var fitter2 = layoutGroup.GetComponent<ContentSizeFitter>();
-                if (fitter2 != null)
-                    fitter2.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
+                var contentSizeFitter = layoutGroup.GetComponent<ContentSizeFitter>();
+                if (contentSizeFitter != null)
+                    contentSizeFitter.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             }
             else
             {
-                var fitter2 = layoutGroup.GetComponent<ContentSizeFitter>();
-                if (fitter2 != null)
-                    fitter2.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
+                var contentSizeFitter = layoutGroup.GetComponent<ContentSizeFitter>();
+                if (contentSizeFitter != null)
+                    contentSizeFitter.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;
                 RectTransform content = layoutGroup.transform as RectTransform;
                 content.anchorMin = content.anchorMin.SetX(0);
                 content.anchorMax = content.anchorMax.SetX(1);
@@ -321,15 +320,15 @@ namespace DRABELIA
                 RectTransform content = layoutGroup.transform as RectTransform;
                 content.anchorMin = content.anchorMin.SetY(1);
                 content.anchorMax = content.anchorMax.SetY(1);
-                var fitter2 = layoutGroup.GetComponent<ContentSizeFitter>();
-                if (fitter2 != null)
-                    fitter2.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
+                var contentSizeFitter = layoutGroup.GetComponent<ContentSizeFitter>();
+                if (contentSizeFitter != null)
+                    contentSizeFitter.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
             }
             else
             {
-                var fitter2 = layoutGroup.GetComponent<ContentSizeFitter>();
-                if (fitter2 != null)
-                    fitter2.verticalFit = ContentSizeFitter.FitMode.Unconstrained;
+                var contentSizeFitter = layoutGroup.GetComponent<ContentSizeFitter>();
+                if (contentSizeFitter != null)
+                    contentSizeFitter.verticalFit = ContentSizeFitter.FitMode.Unconstrained;
                 RectTransform content = layoutGroup.transform as RectTransform;
                 content.anchorMin = content.anchorMin.SetY(0);
                 content.anchorMax = content.anchorMax.SetY(1);

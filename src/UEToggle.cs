@@ -48,8 +48,7 @@ namespace DRABELIA
                 if (_label == null)
                 {
                     // Expects a child named Label; without one, this throws.
-                    var label = transform.Find("Label");
-                    _label = label.gameObject.GetComponent<UnityEngine.UI.Text>();
+                    _label = transform.Find("Label").gameObject.GetComponent<UnityEngine.UI.Text>();
                 }
 
                 return _label;

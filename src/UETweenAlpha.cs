@@ -23,8 +23,7 @@ namespace DRABELIA
         {
             mCached = true;
             renderArr = GetComponentsInChildren<CanvasRenderer>(true);
-            var cm = GetComponent<CanvasRenderer>();
-            if (cm == null)
+            if (GetComponent<CanvasRenderer>() == null)
             {
                 hasCanvasRenderer = false;
             }
@@ -34,7 +33,7 @@ namespace DRABELIA
             }
         }
 
-        public new float value
+        public float value
         {
             get
             {

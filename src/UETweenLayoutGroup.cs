@@ -4,7 +4,7 @@ namespace DRABELIA
 {
     using UnityEngine;
     /// <summary>
-    /// Tween the virtical layout grop padding.
+    /// Tween the layout group padding.
     /// </summary>
 
     [RequireComponent(typeof(UnityEngine.UI.LayoutGroup))]
@@ -20,7 +20,7 @@ namespace DRABELIA
         private LayoutGroup mLayoutGroup;
 
         /// <summary>
-        /// Cached version of UILayoutGroup.
+        /// Cached version of LayoutGroup.
         /// </summary>
 
         public LayoutGroup cachedLayoutGroup

@@ -29,7 +29,7 @@ namespace DRABELIA
         /// Current value of the slider.
         /// </summary>
 
-        public new float value
+        public float value
         {
             get
             {

@@ -65,7 +65,7 @@ namespace DRABELIA
         private Color oriValueColor; //保存原始值        
         private float oriValueFloat; //保存原始值        
         private string oriValueString; //保存原始值        
-        private int orioptionalInt0; //保存原始值        
+        private int oriValueInt; //保存原始值        
 
         public UIActionPlayAnimation(GameObject go) : base(go)
         {
@@ -283,7 +283,7 @@ namespace DRABELIA
                         // The current text must parse as an integer, or int.Parse throws and no
                         // tween is created; that parsed value is both the count start and the
                         // value Revert restores.
-                        orioptionalInt0 = int.Parse(actionGo.GetComponent<Text>().text);
+                        oriValueInt = int.Parse(actionGo.GetComponent<Text>().text);
                         tween = DOTween.To(
                         (a) =>
                         {
@@ -292,7 +292,7 @@ namespace DRABELIA
                             var ceilOrFloorNum = Mathf.FloorToInt(a); // or Ceil
                             actionGo.GetComponent<Text>().text = ceilOrFloorNum.ToString();
                         },
-                        orioptionalInt0,
+                        oriValueInt,
                         optionalInt0,
                         duration);
                     }
@@ -359,13 +359,13 @@ namespace DRABELIA
                     }
                     else if (actionGo.HasComponent<Image>(false))
                     {
-                        var img = actionGo.GetComponent<Image>().color;
-                        actionGo.GetComponent<Image>().color = new Color(img.r, img.g, img.b, oriValueFloat);
+                        var color = actionGo.GetComponent<Image>().color;
+                        actionGo.GetComponent<Image>().color = new Color(color.r, color.g, color.b, oriValueFloat);
                     }
                     else if (actionGo.HasComponent<Text>(false))
                     {
-                        var img = actionGo.GetComponent<Text>().color;
-                        actionGo.GetComponent<Text>().color = new Color(img.r, img.g, img.b, oriValueFloat);
+                        var color = actionGo.GetComponent<Text>().color;
+                        actionGo.GetComponent<Text>().color = new Color(color.r, color.g, color.b, oriValueFloat);
                     }
                     break;
                 case UEAnimationType.Text:
@@ -379,7 +379,7 @@ namespace DRABELIA
                 case UEAnimationType.TextNum:
                     if (actionGo.HasComponent<Text>(false))
                     {
-                        actionGo.GetComponent<Text>().text = orioptionalInt0.ToString();
+                        actionGo.GetComponent<Text>().text = oriValueInt.ToString();
                     }
                     break;
                 // Shake tweens save no original value, so Revert leaves these types unchanged.

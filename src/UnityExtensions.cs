@@ -197,13 +197,13 @@ namespace DRABELIA
         /// </summary>
         public static void SetChildCount(this Transform t , int cnt, bool duplicatFirst=true )
         {
-            var basetant = t.childCount >0  ? t.GetChild(0) : null ;
+            var firstChild = t.childCount >0  ? t.GetChild(0) : null ;
             for(int i=t.childCount;i<cnt;++i)
             {
-                if (basetant != null && duplicatFirst)
+                if (firstChild != null && duplicatFirst)
                 {
-                     var g= GameObject.Instantiate( basetant.gameObject , t);
-                    g.name = basetant.name + "_"+i.ToString() ;
+                     var g= GameObject.Instantiate( firstChild.gameObject , t);
+                    g.name = firstChild.name + "_"+i.ToString() ;
                 }
                 else
                 {
