@@ -21,7 +21,7 @@ namespace UE.Tests {
             view.itemCount = count;
         }
 
-        /// <summary>Job 13: a looped list of 100, filled from 0 and moved to cell 50.</summary>
+        /// <summary>A looped list of 100, filled from 0 and moved to cell 50.</summary>
         [Fact]
         public void LoopedListFillsAndMovesToCell() {
             Looped(100);

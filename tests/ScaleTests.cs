@@ -33,7 +33,7 @@ namespace UE.Tests {
 
         static bool Hits(float x) {
             var hits = new List<RaycastResult>();
-            EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = new Vector2(x, 300) }, hits);
+            EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = new Vector2(x, centre.y) }, hits);
             return hits.Count > 0;
         }
 

@@ -48,7 +48,7 @@ namespace UE.Tests {
 
         static string Names() => string.Join(",", Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).gameObject).Select(g => g.name + (g.activeSelf ? "" : "-")));
 
-        /// <summary>Job 11: a three-column grid of five items moved to item 3 and back to item 0.</summary>
+        /// <summary>A three-column grid of five items moved to item 3 and back to item 0.</summary>
         [Fact]
         public void GridListFillsAndMovesToItems() {
             var view = Build<UEScrollView>();
@@ -76,7 +76,7 @@ namespace UE.Tests {
             Assert.Equal("tick,swish", sounds);
         }
 
-        /// <summary>Job 12: a vertical list of six items dragged up through the input module.</summary>
+        /// <summary>A vertical list of six items dragged up through the input module.</summary>
         [Fact]
         public void VerticalListFillsAndScrollsByDrag() {
             var view = Build<UEScrollView_Vertical>();

@@ -63,7 +63,7 @@ namespace DG.Tweening {
         public static Tweener DOShakeAnchorPos(this RectTransform target, float duration, Vector2 strength, int vibrato = 10,
             float randomness = 90, bool snapping = false, bool fadeOut = true, ShakeRandomnessMode randomnessMode = ShakeRandomnessMode.Full) =>
             Shake(target, duration, strength, vibrato, randomness, fadeOut, randomnessMode, () => target.anchoredPosition,
-                (s, o) => target.anchoredPosition = (Vector2)Snap((Vector3)s + o, snapping));
+                (s, o) => target.anchoredPosition = Snap((Vector3)s + o, snapping));
 
         // A shake of the value that read gives when the tween starts; write sets it moved by an offset.
         static Tweener Shake<T>(UnityEngine.Object target, float duration, Vector3 strength, int vibrato, float randomness,

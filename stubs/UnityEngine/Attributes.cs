@@ -1,4 +1,4 @@
-// Stand-in for Unity's attributes (UnityEngine): markers; only RequireComponent is read at run time.
+// Stand-in for Unity's attributes (UnityEngine): markers; only RequireComponent and SerializeField are read at run time.
 using System;
 
 namespace UnityEngine {
